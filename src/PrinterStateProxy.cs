@@ -93,7 +93,7 @@ internal class PrinterStateProxy : IPrinterState, Ixvera.Proglibs.Ipc2.IProxy
 		Ixvera.Proglibs.Ipc2.ByteStream _reqData = this.mConnectionHandler.Allocate(size);
 		Ixvera.Proglibs.Ipc2.IntMarshaller.Encode(_reqData.Writer, (Int32)this.StubId, this.mConnectionHandler);
 		Ixvera.Proglibs.Ipc2.ByteMarshaller.Encode(_reqData.Writer, (byte)this.mModuleId, this.mConnectionHandler);
-		Ixvera.Proglibs.Ipc2.IntMarshaller.Encode(_reqData.Writer, (Int32)FunctionID.PRINTERSTATE_REGISTERPRINTERSTATEOBSERVER, this.mConnectionHandler);
+		Ixvera.Proglibs.Ipc2.IntMarshaller.Encode(_reqData.Writer, (Int32)FunctionID.PRINTERSTATE_REGISTER_PRINTER_STATE_OBSERVER, this.mConnectionHandler);
 		
 		// On the client this encodes the observer as a proxy stub id, so client must be an object
 		// obtained from the server.
@@ -122,7 +122,7 @@ internal class PrinterStateProxy : IPrinterState, Ixvera.Proglibs.Ipc2.IProxy
 		Ixvera.Proglibs.Ipc2.ByteStream _reqData = this.mConnectionHandler.Allocate(size);
 		Ixvera.Proglibs.Ipc2.IntMarshaller.Encode(_reqData.Writer, (Int32)this.StubId, this.mConnectionHandler);
 		Ixvera.Proglibs.Ipc2.ByteMarshaller.Encode(_reqData.Writer, (byte)this.mModuleId, this.mConnectionHandler);
-		Ixvera.Proglibs.Ipc2.IntMarshaller.Encode(_reqData.Writer, (Int32)FunctionID.PRINTERSTATE_UNREGISTERPRINTERSTATEOBSERVER, this.mConnectionHandler);
+		Ixvera.Proglibs.Ipc2.IntMarshaller.Encode(_reqData.Writer, (Int32)FunctionID.PRINTERSTATE_UNREGISTER_PRINTER_STATE_OBSERVER, this.mConnectionHandler);
 		
 		PrinterStateNotificationsMarshaller.Encode(_reqData.Writer, client, this.mConnectionHandler, this.mBrokers);
 		
@@ -148,7 +148,7 @@ internal class PrinterStateProxy : IPrinterState, Ixvera.Proglibs.Ipc2.IProxy
 		Ixvera.Proglibs.Ipc2.ByteStream _reqData = this.mConnectionHandler.Allocate(size);
 		Ixvera.Proglibs.Ipc2.IntMarshaller.Encode(_reqData.Writer, (Int32)this.StubId, this.mConnectionHandler);
 		Ixvera.Proglibs.Ipc2.ByteMarshaller.Encode(_reqData.Writer, (byte)this.mModuleId, this.mConnectionHandler);
-		Ixvera.Proglibs.Ipc2.IntMarshaller.Encode(_reqData.Writer, (Int32)FunctionID.PRINTERSTATE_SUSPENDUSERHOLDSTATE, this.mConnectionHandler);
+		Ixvera.Proglibs.Ipc2.IntMarshaller.Encode(_reqData.Writer, (Int32)FunctionID.PRINTERSTATE_SUSPEND_USER_HOLD_STATE, this.mConnectionHandler);
 		
 		SuspendBoundaryMarshaller.Encode(_reqData.Writer, boundary, this.mConnectionHandler);
 		
@@ -171,7 +171,7 @@ internal class PrinterStateProxy : IPrinterState, Ixvera.Proglibs.Ipc2.IProxy
 		Ixvera.Proglibs.Ipc2.ByteStream _reqData = this.mConnectionHandler.Allocate(size);
 		Ixvera.Proglibs.Ipc2.IntMarshaller.Encode(_reqData.Writer, (Int32)this.StubId, this.mConnectionHandler);
 		Ixvera.Proglibs.Ipc2.ByteMarshaller.Encode(_reqData.Writer, (byte)this.mModuleId, this.mConnectionHandler);
-		Ixvera.Proglibs.Ipc2.IntMarshaller.Encode(_reqData.Writer, (Int32)FunctionID.PRINTERSTATE_RELEASEUSERHOLDSTATE, this.mConnectionHandler);
+		Ixvera.Proglibs.Ipc2.IntMarshaller.Encode(_reqData.Writer, (Int32)FunctionID.PRINTERSTATE_RELEASE_USER_HOLD_STATE, this.mConnectionHandler);
 		
 		Ixvera.Proglibs.Ipc2.ByteStream _resData = this.mConnectionHandler.Send(_reqData);
 		
@@ -194,7 +194,7 @@ internal class PrinterStateProxy : IPrinterState, Ixvera.Proglibs.Ipc2.IProxy
 		Ixvera.Proglibs.Ipc2.ByteStream _reqData = this.mConnectionHandler.Allocate(size);
 		Ixvera.Proglibs.Ipc2.IntMarshaller.Encode(_reqData.Writer, (Int32)this.StubId, this.mConnectionHandler);
 		Ixvera.Proglibs.Ipc2.ByteMarshaller.Encode(_reqData.Writer, (byte)this.mModuleId, this.mConnectionHandler);
-		Ixvera.Proglibs.Ipc2.IntMarshaller.Encode(_reqData.Writer, (Int32)FunctionID.PRINTERSTATE_RESETRECONDITIONINGACTION, this.mConnectionHandler);
+		Ixvera.Proglibs.Ipc2.IntMarshaller.Encode(_reqData.Writer, (Int32)FunctionID.PRINTERSTATE_RESET_RECONDITIONING_ACTION, this.mConnectionHandler);
 		
 		ReconditionActionTypeMarshaller.Encode(_reqData.Writer, action, this.mConnectionHandler);
 		
@@ -218,7 +218,7 @@ internal class PrinterStateProxy : IPrinterState, Ixvera.Proglibs.Ipc2.IProxy
 		Ixvera.Proglibs.Ipc2.ByteStream _reqData = this.mConnectionHandler.Allocate(size);
 		Ixvera.Proglibs.Ipc2.IntMarshaller.Encode(_reqData.Writer, (Int32)this.StubId, this.mConnectionHandler);
 		Ixvera.Proglibs.Ipc2.ByteMarshaller.Encode(_reqData.Writer, (byte)this.mModuleId, this.mConnectionHandler);
-		Ixvera.Proglibs.Ipc2.IntMarshaller.Encode(_reqData.Writer, (Int32)FunctionID.PRINTERSTATE_SETGENERALSETTINGS, this.mConnectionHandler);
+		Ixvera.Proglibs.Ipc2.IntMarshaller.Encode(_reqData.Writer, (Int32)FunctionID.PRINTERSTATE_SET_GENERAL_SETTINGS, this.mConnectionHandler);
 		
 		GeneralInfoMarshaller.Encode(_reqData.Writer, generalInfo, this.mConnectionHandler, this.mBrokers);
 		
@@ -241,7 +241,7 @@ internal class PrinterStateProxy : IPrinterState, Ixvera.Proglibs.Ipc2.IProxy
 		Ixvera.Proglibs.Ipc2.ByteStream _reqData = this.mConnectionHandler.Allocate(size);
 		Ixvera.Proglibs.Ipc2.IntMarshaller.Encode(_reqData.Writer, (Int32)this.StubId, this.mConnectionHandler);
 		Ixvera.Proglibs.Ipc2.ByteMarshaller.Encode(_reqData.Writer, (byte)this.mModuleId, this.mConnectionHandler);
-		Ixvera.Proglibs.Ipc2.IntMarshaller.Encode(_reqData.Writer, (Int32)FunctionID.PRINTERSTATE_GENERATESAMPLESHEET, this.mConnectionHandler);
+		Ixvera.Proglibs.Ipc2.IntMarshaller.Encode(_reqData.Writer, (Int32)FunctionID.PRINTERSTATE_GENERATE_SAMPLE_SHEET, this.mConnectionHandler);
 		
 		Ixvera.Proglibs.Ipc2.ByteStream _resData = this.mConnectionHandler.Send(_reqData);
 		

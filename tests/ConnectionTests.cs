@@ -1,0 +1,132 @@
+using System;
+using System.Collections.Generic;
+using System.Net.Sockets;
+using Ixvera.IFace.Pmmi;
+using Ixvera.Proglibs.Ipc2;
+using Printer;
+using Xunit;
+
+// Every test serves on the same port, so they run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Ixvera.IFace.Pmmi.Tests
+{
+    /// <summary>
+    /// Jobs 1, 2, 11 and 12: serve, connect, release, own brokers.
+    /// </summary>
+    public class ConnectionTests
+    {
+        private static readonly List<string> KEYS = new List<string> { "language" };
+
+        private static void SetLanguage(ISettings settings, string value)
+        {
+            settings.SetSetting(new List<SettingItem> { new SettingItem { Key = "language", Value = value } });
+        }
+
+        [Fact]
+        public void TwoClientsReachTheServedObjectUntilTheyDisconnect()
+        {
+            var machine = new PrintMachine();
+            PmmiConnector.RegisterServer(machine);
+            try
+            {
+                IPmmi first = PmmiConnector.Connect();
+                IPmmi second = PmmiConnector.Connect(null);
+                SetLanguage(first.GetSettingsServer("engine"), "nl");
+                Assert.Equal("nl", machine.Controller("engine").GetSetting(KEYS)[0].Value);
+                ISettings secondSettings = second.GetSettingsServer("engine");
+                Assert.Equal("nl", secondSettings.GetSetting(KEYS)[0].Value);
+
+                PmmiConnector.Disconnect(second);
+                var lost = Assert.Throws<InvalidOperationException>(() => secondSettings.GetSetting(KEYS));
+                Assert.Contains("connection was lost", lost.Message);
+                Assert.Equal("nl", first.GetSettingsServer("engine").GetSetting(KEYS)[0].Value);
+                PmmiConnector.Disconnect(first);
+            }
+            finally
+            {
+                PmmiConnector.UnregisterServer();
+            }
+        }
+
+        [Fact]
+        public void ConnectWithoutAServerFails()
+        {
+            Assert.ThrowsAny<SocketException>(() => PmmiConnector.Connect());
+        }
+
+        [Fact]
+        public void ReleasingEveryReferenceRemovesTheStub()
+        {
+            PmmiConnector.RegisterServer(new PrintMachine());
+            try
+            {
+                IPmmi pmmi = PmmiConnector.Connect();
+                ISettings settings = pmmi.GetSettingsServer("engine");
+                // The same stub handed out twice gives the same proxy, which then holds two references.
+                Assert.Same(settings, pmmi.GetSettingsServer("engine"));
+                ((IProxy)settings).ReleaseReferences();
+                var lost = Assert.Throws<InvalidOperationException>(() => settings.GetSetting(KEYS));
+                Assert.Contains("connection was lost", lost.Message);
+            }
+            finally
+            {
+                PmmiConnector.UnregisterServer();
+            }
+        }
+
+        [Fact]
+        public void ACallAfterTheServerIsUnregisteredFailsAsALostConnection()
+        {
+            PmmiConnector.RegisterServer(new PrintMachine(), true);
+            IFinishing finishing = PmmiConnector.Connect().GetFinishing("engine");
+            PmmiConnector.UnregisterServer();
+            var lost = Assert.Throws<InvalidOperationException>(() => finishing.GetPostfusingEnabled());
+            Assert.Contains("'Finishing.GetPostfusingEnabled'", lost.Message);
+        }
+
+        private class CountingBroker : InterfaceBroker
+        {
+            public int Stubs;
+            public int Proxies;
+
+            public override IStub MakeSettingsStub(object key, int id, ConnectionHandler ch, IInterfaceBrokers brokers, ISettings instance)
+            {
+                Stubs++;
+                return base.MakeSettingsStub(key, id, ch, brokers, instance);
+            }
+
+            public override IProxy MakeSettingsProxy(int id, ConnectionHandler ch, IInterfaceBrokers brokers)
+            {
+                Proxies++;
+                return base.MakeSettingsProxy(id, ch, brokers);
+            }
+        }
+
+        private class Brokers : IInterfaceBrokers
+        {
+            public InterfaceBroker Pmmi { get; } = new CountingBroker();
+        }
+
+        [Fact]
+        public void OwnBrokersMakeTheStubsAndProxies()
+        {
+            var serverBrokers = new Brokers();
+            var clientBrokers = new Brokers();
+            var machine = new PrintMachine();
+            PmmiConnector.RegisterServerUsingBrokers(machine, serverBrokers);
+            try
+            {
+                ISettings settings = PmmiConnector.ConnectUsingBrokers(clientBrokers).GetSettingsServer("engine");
+                SetLanguage(settings, "de");
+                Assert.Equal("de", machine.Controller("engine").GetSetting(KEYS)[0].Value);
+                Assert.Equal(1, ((CountingBroker)serverBrokers.Pmmi).Stubs);
+                Assert.Equal(1, ((CountingBroker)clientBrokers.Pmmi).Proxies);
+            }
+            finally
+            {
+                PmmiConnector.UnregisterServer();
+            }
+        }
+    }
+}
