@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Net.Sockets;
+using System.Runtime.CompilerServices;
 using Ixvera.IFace.Pmmi;
 using Ixvera.Proglibs.Ipc2;
 using Printer;
@@ -68,6 +69,31 @@ namespace Ixvera.IFace.Pmmi.Tests
                 ((IProxy)settings).ReleaseReferences();
                 var lost = Assert.Throws<InvalidOperationException>(() => settings.GetSetting(KEYS));
                 Assert.Contains("connection was lost", lost.Message);
+            }
+            finally
+            {
+                PmmiConnector.UnregisterServer();
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static int StubIdOfADroppedProxy(IPmmi pmmi)
+        {
+            return ((IProxy)pmmi.GetSettingsServer("engine")).StubId;
+        }
+
+        [Fact]
+        public void ADroppedProxyIsReleasedByItsFinalizer()
+        {
+            PmmiConnector.RegisterServer(new PrintMachine());
+            try
+            {
+                IPmmi pmmi = PmmiConnector.Connect();
+                int dropped = StubIdOfADroppedProxy(pmmi);
+                GC.Collect();
+                GC.WaitForPendingFinalizers();
+                // Had the stub stayed, the server would hand out the same id again.
+                Assert.NotEqual(dropped, ((IProxy)pmmi.GetSettingsServer("engine")).StubId);
             }
             finally
             {
