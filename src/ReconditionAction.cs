@@ -34,9 +34,8 @@ namespace Ixvera.IFace.Pmmi
             }
         }
         /// <summary>
-        /// The list adds its reference hash, not a hash of its contents. Two equal actions holding
-        /// separate lists can therefore hash differently, so do not use this type as a dictionary
-        /// key.
+        /// The list adds the hashes of its items, so equal actions holding separate lists hash
+        /// alike.
         /// </summary>
         public override int GetHashCode()
         {
@@ -44,7 +43,10 @@ namespace Ixvera.IFace.Pmmi
             hash ^= ReconditionActionType.GetHashCode();
             if (SheetsToRemoveFromLocations != null)
             {
-                hash ^= SheetsToRemoveFromLocations.GetHashCode();
+                foreach (SheetsToRemoveFromLocation item in SheetsToRemoveFromLocations)
+                {
+                    hash ^= (item == null) ? 0 : item.GetHashCode();
+                }
             }
             return hash;
         }

@@ -42,9 +42,8 @@ namespace Ixvera.IFace.Pmmi
             ReconditionActionPresent = orig.ReconditionActionPresent;
         }
         /// <summary>
-        /// The list is hashed by reference, so objects that are equal by value but hold separate
-        /// lists may hash differently. The bool fields are XORed in, which means some of their
-        /// values cancel each other out.
+        /// The list adds the hashes of its items, so objects that are equal by value hash alike.
+        /// The bool fields are XORed in, which means some of their values cancel each other out.
         /// </summary>
         public override int GetHashCode()
         {
@@ -53,7 +52,10 @@ namespace Ixvera.IFace.Pmmi
             hash ^= CorrectOutputGuaranteed.GetHashCode();
             if (RuntimeContradictions != null)
             {
-                hash ^= RuntimeContradictions.GetHashCode();
+                foreach (RuntimeContradiction item in RuntimeContradictions)
+                {
+                    hash ^= (item == null) ? 0 : item.GetHashCode();
+                }
             }
             hash ^= ErrorPresent.GetHashCode();
             hash ^= ReconditionActionPresent.GetHashCode();
