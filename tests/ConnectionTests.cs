@@ -50,6 +50,51 @@ namespace Ixvera.IFace.Pmmi.Tests
             }
         }
 
+        /// <summary>
+        /// A root stub that answers the handshake with another version.
+        /// </summary>
+        private class OtherVersionStub : IStub
+        {
+            public int Id => 0;
+            public object Key { get; set; }
+            public void IncreaseReferenceCount() { }
+            public int DecreaseReferenceCount(int amount) => 0;
+            public bool LogCall(int methodId) => false;
+
+            public ByteStream Receive(ByteStream data, ConnectionHandler ch)
+            {
+                ByteStream reply = ch.Allocate(4 + StringMarshaller.SizeOf("21.1.0"));
+                IntMarshaller.Encode(reply.Writer, 0, ch);
+                StringMarshaller.Encode(reply.Writer, "21.1.0", ch);
+                return reply;
+            }
+        }
+
+        private class OtherVersionBroker : InterfaceBroker
+        {
+            public override IStub MakePmmiStub(object key, int id, ConnectionHandler ch, IInterfaceBrokers brokers, IPmmi instance) => new OtherVersionStub { Key = key };
+        }
+
+        private class OtherVersionBrokers : IInterfaceBrokers
+        {
+            public InterfaceBroker Pmmi { get; } = new OtherVersionBroker();
+        }
+
+        [Fact]
+        public void ConnectRefusesAServerOfAnotherVersion()
+        {
+            PmmiConnector.RegisterServerUsingBrokers(new PrintMachine(), new OtherVersionBrokers());
+            try
+            {
+                var refused = Assert.Throws<InvalidOperationException>(() => PmmiConnector.Connect());
+                Assert.Contains("21.1.0 != 21.2.0", refused.Message);
+            }
+            finally
+            {
+                PmmiConnector.UnregisterServer();
+            }
+        }
+
         [Fact]
         public void ConnectWithoutAServerFails()
         {
