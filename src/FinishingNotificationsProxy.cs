@@ -96,7 +96,7 @@ namespace Ixvera.IFace.Pmmi
                 ByteStream remoteCallRemoveRef = mConnectionHandler.Allocate(13);
                 IntMarshaller.Encode(remoteCallRemoveRef.Writer, this.StubId, mConnectionHandler);
                 ByteMarshaller.Encode(remoteCallRemoveRef.Writer, mModuleId, mConnectionHandler);
-                IntMarshaller.Encode(remoteCallRemoveRef.Writer, 39, mConnectionHandler);
+                IntMarshaller.Encode(remoteCallRemoveRef.Writer, (int)FunctionID.FINISHINGNOTIFICATIONS__REMOVE_REF, mConnectionHandler);
                 IntMarshaller.Encode(remoteCallRemoveRef.Writer, mReferenceCount, mConnectionHandler);
 
                 // Send the complete byte stream as a remote call
@@ -133,7 +133,7 @@ namespace Ixvera.IFace.Pmmi
             ByteStream remoteCallPostfusingEnabledChanged = mConnectionHandler.Allocate(remoteCallPostfusingEnabledChangedSize);
             IntMarshaller.Encode(remoteCallPostfusingEnabledChanged.Writer, this.StubId, mConnectionHandler);
             ByteMarshaller.Encode(remoteCallPostfusingEnabledChanged.Writer, mModuleId, mConnectionHandler);
-            IntMarshaller.Encode(remoteCallPostfusingEnabledChanged.Writer, 40, mConnectionHandler);
+            IntMarshaller.Encode(remoteCallPostfusingEnabledChanged.Writer, (int)FunctionID.FINISHINGNOTIFICATIONS_POSTFUSING_ENABLED_CHANGED, mConnectionHandler);
             BoolMarshaller.Encode(remoteCallPostfusingEnabledChanged.Writer, enabled, mConnectionHandler);
 
             // Send the complete byte stream as a remote call method

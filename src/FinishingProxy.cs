@@ -99,7 +99,7 @@ namespace Ixvera.IFace.Pmmi
                 ByteStream remoteCallRemoveRef = mConnectionHandler.Allocate(13);
                 IntMarshaller.Encode(remoteCallRemoveRef.Writer, this.StubId, mConnectionHandler);
                 ByteMarshaller.Encode(remoteCallRemoveRef.Writer, mModuleId, mConnectionHandler);
-                IntMarshaller.Encode(remoteCallRemoveRef.Writer, 34, mConnectionHandler);
+                IntMarshaller.Encode(remoteCallRemoveRef.Writer, (int)FunctionID.FINISHING__REMOVE_REF, mConnectionHandler);
                 IntMarshaller.Encode(remoteCallRemoveRef.Writer, mReferenceCount, mConnectionHandler);
 
                 // Send the complete byte stream as a remote call
@@ -137,7 +137,7 @@ namespace Ixvera.IFace.Pmmi
             ByteStream remoteCallRegisterFinishingObserver = mConnectionHandler.Allocate(remoteCallRegisterFinishingObserverSize);
             IntMarshaller.Encode(remoteCallRegisterFinishingObserver.Writer, this.StubId, mConnectionHandler);
             ByteMarshaller.Encode(remoteCallRegisterFinishingObserver.Writer, mModuleId, mConnectionHandler);
-            IntMarshaller.Encode(remoteCallRegisterFinishingObserver.Writer, 35, mConnectionHandler);
+            IntMarshaller.Encode(remoteCallRegisterFinishingObserver.Writer, (int)FunctionID.FINISHING_REGISTER_FINISHING_OBSERVER, mConnectionHandler);
             FinishingNotificationsMarshaller.Encode(remoteCallRegisterFinishingObserver.Writer, client, mConnectionHandler, mBrokers);
 
             // Send the complete byte stream as a remote call method
@@ -162,7 +162,7 @@ namespace Ixvera.IFace.Pmmi
             ByteStream remoteCallUnregisterFinishingObserver = mConnectionHandler.Allocate(remoteCallUnregisterFinishingObserverSize);
             IntMarshaller.Encode(remoteCallUnregisterFinishingObserver.Writer, this.StubId, mConnectionHandler);
             ByteMarshaller.Encode(remoteCallUnregisterFinishingObserver.Writer, mModuleId, mConnectionHandler);
-            IntMarshaller.Encode(remoteCallUnregisterFinishingObserver.Writer, 36, mConnectionHandler);
+            IntMarshaller.Encode(remoteCallUnregisterFinishingObserver.Writer, (int)FunctionID.FINISHING_UNREGISTER_FINISHING_OBSERVER, mConnectionHandler);
             FinishingNotificationsMarshaller.Encode(remoteCallUnregisterFinishingObserver.Writer, client, mConnectionHandler, mBrokers);
 
             // Send the complete byte stream as a remote call method
@@ -186,7 +186,7 @@ namespace Ixvera.IFace.Pmmi
             ByteStream remoteCallSetPostfusingEnabled = mConnectionHandler.Allocate(remoteCallSetPostfusingEnabledSize);
             IntMarshaller.Encode(remoteCallSetPostfusingEnabled.Writer, this.StubId, mConnectionHandler);
             ByteMarshaller.Encode(remoteCallSetPostfusingEnabled.Writer, mModuleId, mConnectionHandler);
-            IntMarshaller.Encode(remoteCallSetPostfusingEnabled.Writer, 37, mConnectionHandler);
+            IntMarshaller.Encode(remoteCallSetPostfusingEnabled.Writer, (int)FunctionID.FINISHING_SET_POSTFUSING_ENABLED, mConnectionHandler);
             BoolMarshaller.Encode(remoteCallSetPostfusingEnabled.Writer, enabled, mConnectionHandler);
 
             // Send the complete byte stream as a remote call method
@@ -208,7 +208,7 @@ namespace Ixvera.IFace.Pmmi
             ByteStream remoteCallGetPostfusingEnabled = mConnectionHandler.Allocate(remoteCallGetPostfusingEnabledSize);
             IntMarshaller.Encode(remoteCallGetPostfusingEnabled.Writer, this.StubId, mConnectionHandler);
             ByteMarshaller.Encode(remoteCallGetPostfusingEnabled.Writer, mModuleId, mConnectionHandler);
-            IntMarshaller.Encode(remoteCallGetPostfusingEnabled.Writer, 38, mConnectionHandler);
+            IntMarshaller.Encode(remoteCallGetPostfusingEnabled.Writer, (int)FunctionID.FINISHING_GET_POSTFUSING_ENABLED, mConnectionHandler);
 
             // Send the complete byte stream as a remote call method
             ByteStream responseGetPostfusingEnabled = mConnectionHandler.Send(remoteCallGetPostfusingEnabled, true);

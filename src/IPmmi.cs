@@ -199,7 +199,7 @@ namespace Ixvera.IFace.Pmmi
             var connectionEstablishment = cl.Allocate(4 + 1 + 4);
             IntMarshaller.Encode(connectionEstablishment.Writer, 0, cl);
             ByteMarshaller.Encode(connectionEstablishment.Writer, 0, cl);
-            IntMarshaller.Encode(connectionEstablishment.Writer, 0, cl);
+            IntMarshaller.Encode(connectionEstablishment.Writer, (int)FunctionID.PMMI__CONNECT, cl);
             ByteStream retval = cl.Send(connectionEstablishment, true);
             // The reply carries the root object's stub id first and then the server's version
             // string, and it is read in that order.
@@ -307,7 +307,7 @@ namespace Ixvera.IFace.Pmmi
                 IntMarshaller.Encode(parameterContainer.Writer, StubId, mConnectionHandler);
                 ByteMarshaller.Encode(parameterContainer.Writer, mModuleId, mConnectionHandler);
                 // Method 1 for interface type IPmmi is release references
-                IntMarshaller.Encode(parameterContainer.Writer, 1, mConnectionHandler);
+                IntMarshaller.Encode(parameterContainer.Writer, (int)FunctionID.PMMI__REMOVE_REF, mConnectionHandler);
                 // The whole local count is sent in one message, so the server can drop every
                 // reference this proxy holds at once.
                 IntMarshaller.Encode(parameterContainer.Writer, mReferenceCount, mConnectionHandler);
@@ -344,7 +344,7 @@ namespace Ixvera.IFace.Pmmi
             ByteMarshaller.Encode(parameterContainer.Writer, mModuleId, mConnectionHandler);
             // Method numbers 2 to 7 select the remote operation and must match the server's
             // numbering. Numbers 0 and 1 are taken by the handshake and the reference release.
-            IntMarshaller.Encode(parameterContainer.Writer, 2, mConnectionHandler);
+            IntMarshaller.Encode(parameterContainer.Writer, (int)FunctionID.PMMI_GET_SETTINGS_SERVER, mConnectionHandler);
             StringMarshaller.Encode(parameterContainer.Writer, name, mConnectionHandler);
             ByteStream byteResp = mConnectionHandler.Send(parameterContainer, true);
             // A null response means the connection dropped. A result cannot be produced then, so
@@ -367,7 +367,7 @@ namespace Ixvera.IFace.Pmmi
             var parameterContainer = mConnectionHandler.Allocate(paramSize);
             IntMarshaller.Encode(parameterContainer.Writer, StubId, mConnectionHandler);
             ByteMarshaller.Encode(parameterContainer.Writer, mModuleId, mConnectionHandler);
-            IntMarshaller.Encode(parameterContainer.Writer, 3, mConnectionHandler);
+            IntMarshaller.Encode(parameterContainer.Writer, (int)FunctionID.PMMI_GET_PRINTER_STATE, mConnectionHandler);
             StringMarshaller.Encode(parameterContainer.Writer, name, mConnectionHandler);
             ByteStream byteResp = mConnectionHandler.Send(parameterContainer, true);
             Dus.Assert(byteResp != null, "The connection was lost unexpectedly during method call but 'Pmmi.GetPrinterState' has a return value or out params!");
@@ -383,7 +383,7 @@ namespace Ixvera.IFace.Pmmi
             var parameterContainer = mConnectionHandler.Allocate(paramSize);
             IntMarshaller.Encode(parameterContainer.Writer, StubId, mConnectionHandler);
             ByteMarshaller.Encode(parameterContainer.Writer, mModuleId, mConnectionHandler);
-            IntMarshaller.Encode(parameterContainer.Writer, 4, mConnectionHandler);
+            IntMarshaller.Encode(parameterContainer.Writer, (int)FunctionID.PMMI_GET_TRANSACTION_PRINTING_CONTROL, mConnectionHandler);
             StringMarshaller.Encode(parameterContainer.Writer, name, mConnectionHandler);
             ByteStream byteResp = mConnectionHandler.Send(parameterContainer, true);
             Dus.Assert(byteResp != null, "The connection was lost unexpectedly during method call but 'Pmmi.GetTransactionPrintingControl' has a return value or out params!");
@@ -399,7 +399,7 @@ namespace Ixvera.IFace.Pmmi
             var parameterContainer = mConnectionHandler.Allocate(paramSize);
             IntMarshaller.Encode(parameterContainer.Writer, StubId, mConnectionHandler);
             ByteMarshaller.Encode(parameterContainer.Writer, mModuleId, mConnectionHandler);
-            IntMarshaller.Encode(parameterContainer.Writer, 5, mConnectionHandler);
+            IntMarshaller.Encode(parameterContainer.Writer, (int)FunctionID.PMMI_GET_FINISHING, mConnectionHandler);
             StringMarshaller.Encode(parameterContainer.Writer, name, mConnectionHandler);
             ByteStream byteResp = mConnectionHandler.Send(parameterContainer, true);
             Dus.Assert(byteResp != null, "The connection was lost unexpectedly during method call but 'Pmmi.GetFinishing' has a return value or out params!");
@@ -415,7 +415,7 @@ namespace Ixvera.IFace.Pmmi
             var parameterContainer = mConnectionHandler.Allocate(paramSize);
             IntMarshaller.Encode(parameterContainer.Writer, StubId, mConnectionHandler);
             ByteMarshaller.Encode(parameterContainer.Writer, mModuleId, mConnectionHandler);
-            IntMarshaller.Encode(parameterContainer.Writer, 6, mConnectionHandler);
+            IntMarshaller.Encode(parameterContainer.Writer, (int)FunctionID.PMMI_GET_PERFORMANCE, mConnectionHandler);
             StringMarshaller.Encode(parameterContainer.Writer, name, mConnectionHandler);
             ByteStream byteResp = mConnectionHandler.Send(parameterContainer, true);
             Dus.Assert(byteResp != null, "The connection was lost unexpectedly during method call but 'Pmmi.GetPerformance' has a return value or out params!");
@@ -431,7 +431,7 @@ namespace Ixvera.IFace.Pmmi
             var parameterContainer = mConnectionHandler.Allocate(paramSize);
             IntMarshaller.Encode(parameterContainer.Writer, StubId, mConnectionHandler);
             ByteMarshaller.Encode(parameterContainer.Writer, mModuleId, mConnectionHandler);
-            IntMarshaller.Encode(parameterContainer.Writer, 7, mConnectionHandler);
+            IntMarshaller.Encode(parameterContainer.Writer, (int)FunctionID.PMMI_GET_SCHEDULE_INFO, mConnectionHandler);
             StringMarshaller.Encode(parameterContainer.Writer, name, mConnectionHandler);
             ByteStream byteResp = mConnectionHandler.Send(parameterContainer, true);
             Dus.Assert(byteResp != null, "The connection was lost unexpectedly during method call but 'Pmmi.GetScheduleInfo' has a return value or out params!");

@@ -73,7 +73,7 @@ namespace Ixvera.IFace.Pmmi
 				ByteMarshaller.Encode(toSend.Writer, mModuleId, mConnectionHandler);
 				// The remove-ref method number for this interface, which the stub side decodes as
 				// PRINTERSTATENOTIFICATIONS__REMOVE_REF.
-				IntMarshaller.Encode(toSend.Writer, 20, mConnectionHandler);
+				IntMarshaller.Encode(toSend.Writer, (int)FunctionID.PRINTERSTATENOTIFICATIONS__REMOVE_REF, mConnectionHandler);
 				IntMarshaller.Encode(toSend.Writer, mReferenceCount, mConnectionHandler);
 				var sent = mConnectionHandler.Send(toSend, true);
 				mConnectionHandler.Free(sent);
@@ -105,7 +105,7 @@ namespace Ixvera.IFace.Pmmi
 
  			IntMarshaller.Encode(toSend.Writer, StubId, mConnectionHandler);
 			ByteMarshaller.Encode(toSend.Writer, mModuleId, mConnectionHandler);
-			IntMarshaller.Encode(toSend.Writer, 21, mConnectionHandler);
+			IntMarshaller.Encode(toSend.Writer, (int)FunctionID.PRINTERSTATENOTIFICATIONS_USER_HOLD_STATE_CHANGED, mConnectionHandler);
 			HoldStateMarshaller.Encode(toSend.Writer, state, mConnectionHandler);
 			var sent = mConnectionHandler.Send(toSend, true);
 			mConnectionHandler.Free(sent);
@@ -123,7 +123,7 @@ namespace Ixvera.IFace.Pmmi
 
  			IntMarshaller.Encode(toSend.Writer, StubId, mConnectionHandler);
 			ByteMarshaller.Encode(toSend.Writer, mModuleId, mConnectionHandler);
-			IntMarshaller.Encode(toSend.Writer, 22, mConnectionHandler);
+			IntMarshaller.Encode(toSend.Writer, (int)FunctionID.PRINTERSTATENOTIFICATIONS_RECONDITION_ACTION_LIST_CHANGED, mConnectionHandler);
 			ReconditionActionListMarshaller.Encode(toSend.Writer, reconditionActions, mConnectionHandler, mBrokers);
 			var sent = mConnectionHandler.Send(toSend, true);
 			mConnectionHandler.Free(sent);
@@ -139,7 +139,7 @@ namespace Ixvera.IFace.Pmmi
 
  			IntMarshaller.Encode(toSend.Writer, StubId, mConnectionHandler);
 			ByteMarshaller.Encode(toSend.Writer, mModuleId, mConnectionHandler);
-			IntMarshaller.Encode(toSend.Writer, 23, mConnectionHandler);
+			IntMarshaller.Encode(toSend.Writer, (int)FunctionID.PRINTERSTATENOTIFICATIONS_RUNTIME_CONTRADICTION_LIST_CHANGED, mConnectionHandler);
 			RuntimeContradictionListMarshaller.Encode(toSend.Writer, runtimeContradictions, mConnectionHandler, mBrokers);
 			var sent = mConnectionHandler.Send(toSend, true);
 			mConnectionHandler.Free(sent);
@@ -155,7 +155,7 @@ namespace Ixvera.IFace.Pmmi
 
  			IntMarshaller.Encode(toSend.Writer, StubId, mConnectionHandler);
 			ByteMarshaller.Encode(toSend.Writer, mModuleId, mConnectionHandler);
-			IntMarshaller.Encode(toSend.Writer, 24, mConnectionHandler);
+			IntMarshaller.Encode(toSend.Writer, (int)FunctionID.PRINTERSTATENOTIFICATIONS_GENERAL_SETTINGS_CHANGED, mConnectionHandler);
 			GeneralInfoMarshaller.Encode(toSend.Writer, generalInfo, mConnectionHandler, mBrokers);
 			var sent = mConnectionHandler.Send(toSend, true);
 			mConnectionHandler.Free(sent);
@@ -171,7 +171,7 @@ namespace Ixvera.IFace.Pmmi
 
  			IntMarshaller.Encode(toSend.Writer, StubId, mConnectionHandler);
 			ByteMarshaller.Encode(toSend.Writer, mModuleId, mConnectionHandler);
-			IntMarshaller.Encode(toSend.Writer, 25, mConnectionHandler);
+			IntMarshaller.Encode(toSend.Writer, (int)FunctionID.PRINTERSTATENOTIFICATIONS_SAMPLE_SHEET_PENDING_CHANGED, mConnectionHandler);
 			BoolMarshaller.Encode(toSend.Writer, pending, mConnectionHandler);
 			var sent = mConnectionHandler.Send(toSend, true);
 			mConnectionHandler.Free(sent);
@@ -187,7 +187,7 @@ namespace Ixvera.IFace.Pmmi
 
  			IntMarshaller.Encode(toSend.Writer, StubId, mConnectionHandler);
 			ByteMarshaller.Encode(toSend.Writer, mModuleId, mConnectionHandler);
-			IntMarshaller.Encode(toSend.Writer, 26, mConnectionHandler);
+			IntMarshaller.Encode(toSend.Writer, (int)FunctionID.PRINTERSTATENOTIFICATIONS_CLEAN_SHEETS_HOURLY_USAGE_CHANGED, mConnectionHandler);
 			CleanSheetsHourlyUsageMarshaller.Encode(toSend.Writer, cleanSheetsHourlyUsage, mConnectionHandler, mBrokers);
 			var sent = mConnectionHandler.Send(toSend, true);
 			mConnectionHandler.Free(sent);

@@ -60,7 +60,7 @@ namespace Ixvera.IFace.Pmmi
 				ByteMarshaller.Encode(toSend.Writer, mModuleId, mConnectionHandler);
 				// The remove-ref method number, which the stub reads as
 				// TRANSACTIONPRINTINGCONTROL__REMOVE_REF.
-				IntMarshaller.Encode(toSend.Writer, 27, mConnectionHandler);
+				IntMarshaller.Encode(toSend.Writer, (int)FunctionID.TRANSACTIONPRINTINGCONTROL__REMOVE_REF, mConnectionHandler);
 				IntMarshaller.Encode(toSend.Writer, mReferenceCount, mConnectionHandler);
 				var sent = mConnectionHandler.Send(toSend, true);
 				mConnectionHandler.Free(sent);
@@ -86,7 +86,7 @@ namespace Ixvera.IFace.Pmmi
 
  			IntMarshaller.Encode(toSend.Writer, StubId, mConnectionHandler);
 			ByteMarshaller.Encode(toSend.Writer, mModuleId, mConnectionHandler);
-			IntMarshaller.Encode(toSend.Writer, 28, mConnectionHandler);
+			IntMarshaller.Encode(toSend.Writer, (int)FunctionID.TRANSACTIONPRINTINGCONTROL_RESUME, mConnectionHandler);
 			var sent = mConnectionHandler.Send(toSend, true);
 			mConnectionHandler.Free(sent);
 			GC.KeepAlive(this);
@@ -101,7 +101,7 @@ namespace Ixvera.IFace.Pmmi
 
  			IntMarshaller.Encode(toSend.Writer, StubId, mConnectionHandler);
 			ByteMarshaller.Encode(toSend.Writer, mModuleId, mConnectionHandler);
-			IntMarshaller.Encode(toSend.Writer, 29, mConnectionHandler);
+			IntMarshaller.Encode(toSend.Writer, (int)FunctionID.TRANSACTIONPRINTINGCONTROL_REGISTER_TRANSACTION_PRINTING_OBSERVER, mConnectionHandler);
 			TransactionPrintingNotificationsMarshaller.Encode(toSend.Writer, client, mConnectionHandler, mBrokers);
 			var sent = mConnectionHandler.Send(toSend, true);
 			mConnectionHandler.Free(sent);
@@ -120,7 +120,7 @@ namespace Ixvera.IFace.Pmmi
 
  			IntMarshaller.Encode(toSend.Writer, StubId, mConnectionHandler);
 			ByteMarshaller.Encode(toSend.Writer, mModuleId, mConnectionHandler);
-			IntMarshaller.Encode(toSend.Writer, 30, mConnectionHandler);
+			IntMarshaller.Encode(toSend.Writer, (int)FunctionID.TRANSACTIONPRINTINGCONTROL_UNREGISTER_TRANSACTION_PRINTING_OBSERVER, mConnectionHandler);
 			TransactionPrintingNotificationsMarshaller.Encode(toSend.Writer, client, mConnectionHandler, mBrokers);
 			var sent = mConnectionHandler.Send(toSend, true);
 			mConnectionHandler.Free(sent);

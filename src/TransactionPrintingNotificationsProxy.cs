@@ -96,7 +96,7 @@ namespace Ixvera.IFace.Pmmi
                 ByteStream remoteCallRemoveRef = mConnectionHandler.Allocate(13);
                 IntMarshaller.Encode(remoteCallRemoveRef.Writer, this.StubId, mConnectionHandler);
                 ByteMarshaller.Encode(remoteCallRemoveRef.Writer, mModuleId, mConnectionHandler);
-                IntMarshaller.Encode(remoteCallRemoveRef.Writer, 31, mConnectionHandler);
+                IntMarshaller.Encode(remoteCallRemoveRef.Writer, (int)FunctionID.TRANSACTIONPRINTINGNOTIFICATIONS__REMOVE_REF, mConnectionHandler);
                 IntMarshaller.Encode(remoteCallRemoveRef.Writer, mReferenceCount, mConnectionHandler);
 
                 // Send the complete byte stream as a remote call
@@ -133,7 +133,7 @@ namespace Ixvera.IFace.Pmmi
             ByteStream remoteCallStopped = mConnectionHandler.Allocate(remoteCallStoppedSize);
             IntMarshaller.Encode(remoteCallStopped.Writer, this.StubId, mConnectionHandler);
             ByteMarshaller.Encode(remoteCallStopped.Writer, mModuleId, mConnectionHandler);
-            IntMarshaller.Encode(remoteCallStopped.Writer, 32, mConnectionHandler);
+            IntMarshaller.Encode(remoteCallStopped.Writer, (int)FunctionID.TRANSACTIONPRINTINGNOTIFICATIONS_STOPPED, mConnectionHandler);
             TransactionPrintStopInfoMarshaller.Encode(remoteCallStopped.Writer, reason, mConnectionHandler, mBrokers);
 
             // Send the complete byte stream as a remote call method
@@ -152,7 +152,7 @@ namespace Ixvera.IFace.Pmmi
             ByteStream remoteCallRequestToResume = mConnectionHandler.Allocate(remoteCallRequestToResumeSize);
             IntMarshaller.Encode(remoteCallRequestToResume.Writer, this.StubId, mConnectionHandler);
             ByteMarshaller.Encode(remoteCallRequestToResume.Writer, mModuleId, mConnectionHandler);
-            IntMarshaller.Encode(remoteCallRequestToResume.Writer, 33, mConnectionHandler);
+            IntMarshaller.Encode(remoteCallRequestToResume.Writer, (int)FunctionID.TRANSACTIONPRINTINGNOTIFICATIONS_REQUEST_TO_RESUME, mConnectionHandler);
 
             // Send the complete byte stream as a remote call method
             ByteStream responseRequestToResume = mConnectionHandler.Send(remoteCallRequestToResume, true);
