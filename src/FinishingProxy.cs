@@ -212,7 +212,7 @@ namespace Ixvera.IFace.Pmmi
 
             // Send the complete byte stream as a remote call method
             ByteStream responseGetPostfusingEnabled = mConnectionHandler.Send(remoteCallGetPostfusingEnabled, true);
-            Dus.Assert((object)responseGetPostfusingEnabled != null, "The connection was lost unexpectedly during method call but 'Finishing.GetPostfusingEnabled' has a return value or out params!");
+            Dus.Assert(responseGetPostfusingEnabled != null, "The connection was lost unexpectedly during method call but 'Finishing.GetPostfusingEnabled' has a return value or out params!");
 
             // Unmarshal response
             bool result = BoolMarshaller.Decode(responseGetPostfusingEnabled.Reader, mConnectionHandler);

@@ -66,8 +66,8 @@ namespace Ixvera.IFace.Pmmi
         // result is the same either way.
         return 
             true
-            & ((bool)(lhs.OutputTrayLinking.GetValueOrDefault() == rhs.OutputTrayLinking.GetValueOrDefault()) && lhs.OutputTrayLinking.HasValue == rhs.OutputTrayLinking.HasValue)
-            & ((bool)(lhs.SecurePrintingEnabled.GetValueOrDefault() == rhs.SecurePrintingEnabled.GetValueOrDefault()) && lhs.SecurePrintingEnabled.HasValue == rhs.SecurePrintingEnabled.HasValue);
+            & (lhs.OutputTrayLinking.GetValueOrDefault() == rhs.OutputTrayLinking.GetValueOrDefault() && lhs.OutputTrayLinking.HasValue == rhs.OutputTrayLinking.HasValue)
+            & (lhs.SecurePrintingEnabled.GetValueOrDefault() == rhs.SecurePrintingEnabled.GetValueOrDefault() && lhs.SecurePrintingEnabled.HasValue == rhs.SecurePrintingEnabled.HasValue);
     }
     
     public static bool operator !=(GeneralInfo lhs, GeneralInfo rhs) {

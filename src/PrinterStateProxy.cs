@@ -46,10 +46,10 @@ internal class PrinterStateProxy : IPrinterState, Ixvera.Proglibs.Ipc2.IProxy
 			{
 				 // 13 bytes: stub id (4) + module id (1) + function id (4) + count (4).
 				 Ixvera.Proglibs.Ipc2.ByteStream _buf = this.mConnectionHandler.Allocate(13);
-				 Ixvera.Proglibs.Ipc2.IntMarshaller.Encode(_buf.Writer, (Int32)this.StubId, this.mConnectionHandler);
-				 Ixvera.Proglibs.Ipc2.ByteMarshaller.Encode(_buf.Writer, (byte)this.mModuleId, this.mConnectionHandler);
+				 Ixvera.Proglibs.Ipc2.IntMarshaller.Encode(_buf.Writer, this.StubId, this.mConnectionHandler);
+				 Ixvera.Proglibs.Ipc2.ByteMarshaller.Encode(_buf.Writer, this.mModuleId, this.mConnectionHandler);
 				 Ixvera.Proglibs.Ipc2.IntMarshaller.Encode(_buf.Writer, (Int32)FunctionID.PRINTERSTATE__REMOVE_REF, this.mConnectionHandler);
-				 Ixvera.Proglibs.Ipc2.IntMarshaller.Encode(_buf.Writer, (Int32)this.mReferenceCount, this.mConnectionHandler);
+				 Ixvera.Proglibs.Ipc2.IntMarshaller.Encode(_buf.Writer, this.mReferenceCount, this.mConnectionHandler);
 				 Ixvera.Proglibs.Ipc2.ByteStream _res = this.mConnectionHandler.Send(_buf);
 				this.mConnectionHandler.Free(_res);
 			}
@@ -91,8 +91,8 @@ internal class PrinterStateProxy : IPrinterState, Ixvera.Proglibs.Ipc2.IProxy
 		size += PrinterStateNotificationsMarshaller.SizeOf(client);
 		
 		Ixvera.Proglibs.Ipc2.ByteStream _reqData = this.mConnectionHandler.Allocate(size);
-		Ixvera.Proglibs.Ipc2.IntMarshaller.Encode(_reqData.Writer, (Int32)this.StubId, this.mConnectionHandler);
-		Ixvera.Proglibs.Ipc2.ByteMarshaller.Encode(_reqData.Writer, (byte)this.mModuleId, this.mConnectionHandler);
+		Ixvera.Proglibs.Ipc2.IntMarshaller.Encode(_reqData.Writer, this.StubId, this.mConnectionHandler);
+		Ixvera.Proglibs.Ipc2.ByteMarshaller.Encode(_reqData.Writer, this.mModuleId, this.mConnectionHandler);
 		Ixvera.Proglibs.Ipc2.IntMarshaller.Encode(_reqData.Writer, (Int32)FunctionID.PRINTERSTATE_REGISTER_PRINTER_STATE_OBSERVER, this.mConnectionHandler);
 		
 		// On the client this encodes the observer as a proxy stub id, so client must be an object
@@ -120,8 +120,8 @@ internal class PrinterStateProxy : IPrinterState, Ixvera.Proglibs.Ipc2.IProxy
 		size += PrinterStateNotificationsMarshaller.SizeOf(client);
 		
 		Ixvera.Proglibs.Ipc2.ByteStream _reqData = this.mConnectionHandler.Allocate(size);
-		Ixvera.Proglibs.Ipc2.IntMarshaller.Encode(_reqData.Writer, (Int32)this.StubId, this.mConnectionHandler);
-		Ixvera.Proglibs.Ipc2.ByteMarshaller.Encode(_reqData.Writer, (byte)this.mModuleId, this.mConnectionHandler);
+		Ixvera.Proglibs.Ipc2.IntMarshaller.Encode(_reqData.Writer, this.StubId, this.mConnectionHandler);
+		Ixvera.Proglibs.Ipc2.ByteMarshaller.Encode(_reqData.Writer, this.mModuleId, this.mConnectionHandler);
 		Ixvera.Proglibs.Ipc2.IntMarshaller.Encode(_reqData.Writer, (Int32)FunctionID.PRINTERSTATE_UNREGISTER_PRINTER_STATE_OBSERVER, this.mConnectionHandler);
 		
 		PrinterStateNotificationsMarshaller.Encode(_reqData.Writer, client, this.mConnectionHandler, this.mBrokers);
@@ -146,8 +146,8 @@ internal class PrinterStateProxy : IPrinterState, Ixvera.Proglibs.Ipc2.IProxy
 		size += SuspendBoundaryMarshaller.SizeOf(boundary);
 		
 		Ixvera.Proglibs.Ipc2.ByteStream _reqData = this.mConnectionHandler.Allocate(size);
-		Ixvera.Proglibs.Ipc2.IntMarshaller.Encode(_reqData.Writer, (Int32)this.StubId, this.mConnectionHandler);
-		Ixvera.Proglibs.Ipc2.ByteMarshaller.Encode(_reqData.Writer, (byte)this.mModuleId, this.mConnectionHandler);
+		Ixvera.Proglibs.Ipc2.IntMarshaller.Encode(_reqData.Writer, this.StubId, this.mConnectionHandler);
+		Ixvera.Proglibs.Ipc2.ByteMarshaller.Encode(_reqData.Writer, this.mModuleId, this.mConnectionHandler);
 		Ixvera.Proglibs.Ipc2.IntMarshaller.Encode(_reqData.Writer, (Int32)FunctionID.PRINTERSTATE_SUSPEND_USER_HOLD_STATE, this.mConnectionHandler);
 		
 		SuspendBoundaryMarshaller.Encode(_reqData.Writer, boundary, this.mConnectionHandler);
@@ -169,8 +169,8 @@ internal class PrinterStateProxy : IPrinterState, Ixvera.Proglibs.Ipc2.IProxy
 		Int32 size = sizeof(byte) + sizeof(Int32) + sizeof(Int32);
 		
 		Ixvera.Proglibs.Ipc2.ByteStream _reqData = this.mConnectionHandler.Allocate(size);
-		Ixvera.Proglibs.Ipc2.IntMarshaller.Encode(_reqData.Writer, (Int32)this.StubId, this.mConnectionHandler);
-		Ixvera.Proglibs.Ipc2.ByteMarshaller.Encode(_reqData.Writer, (byte)this.mModuleId, this.mConnectionHandler);
+		Ixvera.Proglibs.Ipc2.IntMarshaller.Encode(_reqData.Writer, this.StubId, this.mConnectionHandler);
+		Ixvera.Proglibs.Ipc2.ByteMarshaller.Encode(_reqData.Writer, this.mModuleId, this.mConnectionHandler);
 		Ixvera.Proglibs.Ipc2.IntMarshaller.Encode(_reqData.Writer, (Int32)FunctionID.PRINTERSTATE_RELEASE_USER_HOLD_STATE, this.mConnectionHandler);
 		
 		Ixvera.Proglibs.Ipc2.ByteStream _resData = this.mConnectionHandler.Send(_reqData);
@@ -192,8 +192,8 @@ internal class PrinterStateProxy : IPrinterState, Ixvera.Proglibs.Ipc2.IProxy
 		size += ReconditionActionTypeMarshaller.SizeOf(action);
 		
 		Ixvera.Proglibs.Ipc2.ByteStream _reqData = this.mConnectionHandler.Allocate(size);
-		Ixvera.Proglibs.Ipc2.IntMarshaller.Encode(_reqData.Writer, (Int32)this.StubId, this.mConnectionHandler);
-		Ixvera.Proglibs.Ipc2.ByteMarshaller.Encode(_reqData.Writer, (byte)this.mModuleId, this.mConnectionHandler);
+		Ixvera.Proglibs.Ipc2.IntMarshaller.Encode(_reqData.Writer, this.StubId, this.mConnectionHandler);
+		Ixvera.Proglibs.Ipc2.ByteMarshaller.Encode(_reqData.Writer, this.mModuleId, this.mConnectionHandler);
 		Ixvera.Proglibs.Ipc2.IntMarshaller.Encode(_reqData.Writer, (Int32)FunctionID.PRINTERSTATE_RESET_RECONDITIONING_ACTION, this.mConnectionHandler);
 		
 		ReconditionActionTypeMarshaller.Encode(_reqData.Writer, action, this.mConnectionHandler);
@@ -216,8 +216,8 @@ internal class PrinterStateProxy : IPrinterState, Ixvera.Proglibs.Ipc2.IProxy
 		size += GeneralInfoMarshaller.SizeOf(generalInfo);
 		
 		Ixvera.Proglibs.Ipc2.ByteStream _reqData = this.mConnectionHandler.Allocate(size);
-		Ixvera.Proglibs.Ipc2.IntMarshaller.Encode(_reqData.Writer, (Int32)this.StubId, this.mConnectionHandler);
-		Ixvera.Proglibs.Ipc2.ByteMarshaller.Encode(_reqData.Writer, (byte)this.mModuleId, this.mConnectionHandler);
+		Ixvera.Proglibs.Ipc2.IntMarshaller.Encode(_reqData.Writer, this.StubId, this.mConnectionHandler);
+		Ixvera.Proglibs.Ipc2.ByteMarshaller.Encode(_reqData.Writer, this.mModuleId, this.mConnectionHandler);
 		Ixvera.Proglibs.Ipc2.IntMarshaller.Encode(_reqData.Writer, (Int32)FunctionID.PRINTERSTATE_SET_GENERAL_SETTINGS, this.mConnectionHandler);
 		
 		GeneralInfoMarshaller.Encode(_reqData.Writer, generalInfo, this.mConnectionHandler, this.mBrokers);
@@ -239,8 +239,8 @@ internal class PrinterStateProxy : IPrinterState, Ixvera.Proglibs.Ipc2.IProxy
 		Int32 size = sizeof(byte) + sizeof(Int32) + sizeof(Int32);
 		
 		Ixvera.Proglibs.Ipc2.ByteStream _reqData = this.mConnectionHandler.Allocate(size);
-		Ixvera.Proglibs.Ipc2.IntMarshaller.Encode(_reqData.Writer, (Int32)this.StubId, this.mConnectionHandler);
-		Ixvera.Proglibs.Ipc2.ByteMarshaller.Encode(_reqData.Writer, (byte)this.mModuleId, this.mConnectionHandler);
+		Ixvera.Proglibs.Ipc2.IntMarshaller.Encode(_reqData.Writer, this.StubId, this.mConnectionHandler);
+		Ixvera.Proglibs.Ipc2.ByteMarshaller.Encode(_reqData.Writer, this.mModuleId, this.mConnectionHandler);
 		Ixvera.Proglibs.Ipc2.IntMarshaller.Encode(_reqData.Writer, (Int32)FunctionID.PRINTERSTATE_GENERATE_SAMPLE_SHEET, this.mConnectionHandler);
 		
 		Ixvera.Proglibs.Ipc2.ByteStream _resData = this.mConnectionHandler.Send(_reqData);

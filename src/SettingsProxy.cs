@@ -47,12 +47,12 @@ internal class SettingsProxy : ISettings, Ixvera.Proglibs.Ipc2.IProxy
 			{
 				 // 13 bytes: stub id (4) + module id (1) + function id (4) + count (4).
 				 Ixvera.Proglibs.Ipc2.ByteStream _buf = this.mConnectionHandler.Allocate(13);
-				 Ixvera.Proglibs.Ipc2.IntMarshaller.Encode(_buf.Writer, (Int32)this.StubId, this.mConnectionHandler);
-				 Ixvera.Proglibs.Ipc2.ByteMarshaller.Encode(_buf.Writer, (byte)this.mModuleId, this.mConnectionHandler);
+				 Ixvera.Proglibs.Ipc2.IntMarshaller.Encode(_buf.Writer, this.StubId, this.mConnectionHandler);
+				 Ixvera.Proglibs.Ipc2.ByteMarshaller.Encode(_buf.Writer, this.mModuleId, this.mConnectionHandler);
 				 Ixvera.Proglibs.Ipc2.IntMarshaller.Encode(_buf.Writer, (Int32)FunctionID.SETTINGS__REMOVE_REF, this.mConnectionHandler);
 				 // The whole local count is sent, so one message drops every reference this proxy
 				 // held.
-				 Ixvera.Proglibs.Ipc2.IntMarshaller.Encode(_buf.Writer, (Int32)this.mReferenceCount, this.mConnectionHandler);
+				 Ixvera.Proglibs.Ipc2.IntMarshaller.Encode(_buf.Writer, this.mReferenceCount, this.mConnectionHandler);
 				 Ixvera.Proglibs.Ipc2.ByteStream _res = this.mConnectionHandler.Send(_buf);
 				this.mConnectionHandler.Free(_res);
 			}
@@ -97,8 +97,8 @@ internal class SettingsProxy : ISettings, Ixvera.Proglibs.Ipc2.IProxy
 		Ixvera.Proglibs.Ipc2.ByteStream _reqData = this.mConnectionHandler.Allocate(size);
 		// Order must match what the stub side reads: stub id, module id, function id, then
 		// arguments.
-		Ixvera.Proglibs.Ipc2.IntMarshaller.Encode(_reqData.Writer, (Int32)this.StubId, this.mConnectionHandler);
-		Ixvera.Proglibs.Ipc2.ByteMarshaller.Encode(_reqData.Writer, (byte)this.mModuleId, this.mConnectionHandler);
+		Ixvera.Proglibs.Ipc2.IntMarshaller.Encode(_reqData.Writer, this.StubId, this.mConnectionHandler);
+		Ixvera.Proglibs.Ipc2.ByteMarshaller.Encode(_reqData.Writer, this.mModuleId, this.mConnectionHandler);
 		Ixvera.Proglibs.Ipc2.IntMarshaller.Encode(_reqData.Writer, (Int32)FunctionID.SETTINGS_GET_SETTING, this.mConnectionHandler);
 		
 		SettingKeysMarshaller.Encode(_reqData.Writer, keys, this.mConnectionHandler, this.mBrokers);
@@ -127,8 +127,8 @@ internal class SettingsProxy : ISettings, Ixvera.Proglibs.Ipc2.IProxy
 		size += SettingItemsMarshaller.SizeOf(items);
 		
 		Ixvera.Proglibs.Ipc2.ByteStream _reqData = this.mConnectionHandler.Allocate(size);
-		Ixvera.Proglibs.Ipc2.IntMarshaller.Encode(_reqData.Writer, (Int32)this.StubId, this.mConnectionHandler);
-		Ixvera.Proglibs.Ipc2.ByteMarshaller.Encode(_reqData.Writer, (byte)this.mModuleId, this.mConnectionHandler);
+		Ixvera.Proglibs.Ipc2.IntMarshaller.Encode(_reqData.Writer, this.StubId, this.mConnectionHandler);
+		Ixvera.Proglibs.Ipc2.ByteMarshaller.Encode(_reqData.Writer, this.mModuleId, this.mConnectionHandler);
 		Ixvera.Proglibs.Ipc2.IntMarshaller.Encode(_reqData.Writer, (Int32)FunctionID.SETTINGS_SET_SETTING, this.mConnectionHandler);
 		
 		SettingItemsMarshaller.Encode(_reqData.Writer, items, this.mConnectionHandler, this.mBrokers);
@@ -153,8 +153,8 @@ internal class SettingsProxy : ISettings, Ixvera.Proglibs.Ipc2.IProxy
 		size += Ixvera.Proglibs.Ipc2.StringMarshaller.SizeOf(key);
 		
 		Ixvera.Proglibs.Ipc2.ByteStream _reqData = this.mConnectionHandler.Allocate(size);
-		Ixvera.Proglibs.Ipc2.IntMarshaller.Encode(_reqData.Writer, (Int32)this.StubId, this.mConnectionHandler);
-		Ixvera.Proglibs.Ipc2.ByteMarshaller.Encode(_reqData.Writer, (byte)this.mModuleId, this.mConnectionHandler);
+		Ixvera.Proglibs.Ipc2.IntMarshaller.Encode(_reqData.Writer, this.StubId, this.mConnectionHandler);
+		Ixvera.Proglibs.Ipc2.ByteMarshaller.Encode(_reqData.Writer, this.mModuleId, this.mConnectionHandler);
 		Ixvera.Proglibs.Ipc2.IntMarshaller.Encode(_reqData.Writer, (Int32)FunctionID.SETTINGS_GET_POSSIBLE_VALUES, this.mConnectionHandler);
 		
 		Ixvera.Proglibs.Ipc2.StringMarshaller.Encode(_reqData.Writer, key, this.mConnectionHandler);

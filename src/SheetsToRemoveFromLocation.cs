@@ -73,7 +73,7 @@ namespace Ixvera.IFace.Pmmi
             true
             && lhs.OutputLocation == rhs.OutputLocation
             && lhs.PossiblyInInternalGatherStation == rhs.PossiblyInInternalGatherStation
-            & ((bool)(lhs.NrSheets.GetValueOrDefault() == rhs.NrSheets.GetValueOrDefault()) && lhs.NrSheets.HasValue == rhs.NrSheets.HasValue);
+            & (lhs.NrSheets.GetValueOrDefault() == rhs.NrSheets.GetValueOrDefault() && lhs.NrSheets.HasValue == rhs.NrSheets.HasValue);
     }
     
     public static bool operator !=(SheetsToRemoveFromLocation lhs, SheetsToRemoveFromLocation rhs) {
