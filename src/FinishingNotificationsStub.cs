@@ -121,11 +121,8 @@ namespace Ixvera.IFace.Pmmi
                         // Call method
                         Instance.PostfusingEnabledChanged(enabled);
 
-                        // Determine response size
-                        int responseSize = 0;
-
                         // Allocate response buffer
-                        response = ch.Allocate(responseSize);
+                        response = ch.Allocate(0);
 
                         // Method PostfusingEnabledChanged has no return value, return ack
                         break;

@@ -204,8 +204,7 @@ namespace Ixvera.IFace.Pmmi
         public bool GetPostfusingEnabled()
         {
             // Method call id 38 is Finishing::GetPostfusingEnabled
-            int remoteCallGetPostfusingEnabledSize = 9;
-            ByteStream remoteCallGetPostfusingEnabled = mConnectionHandler.Allocate(remoteCallGetPostfusingEnabledSize);
+            ByteStream remoteCallGetPostfusingEnabled = mConnectionHandler.Allocate(9);
             IntMarshaller.Encode(remoteCallGetPostfusingEnabled.Writer, this.StubId, mConnectionHandler);
             ByteMarshaller.Encode(remoteCallGetPostfusingEnabled.Writer, mModuleId, mConnectionHandler);
             IntMarshaller.Encode(remoteCallGetPostfusingEnabled.Writer, (int)FunctionID.FINISHING_GET_POSTFUSING_ENABLED, mConnectionHandler);

@@ -124,11 +124,8 @@ namespace Ixvera.IFace.Pmmi
                         // Call method
                         Instance.RegisterFinishingObserver(client);
 
-                        // Determine response size
-                        int responseSize = 0;
-
                         // Allocate response buffer
-                        response = ch.Allocate(responseSize);
+                        response = ch.Allocate(0);
 
                         // Method RegisterFinishingObserver has no return value, return ack
                         break;
@@ -144,11 +141,8 @@ namespace Ixvera.IFace.Pmmi
                         // Call method
                         Instance.UnregisterFinishingObserver(client);
 
-                        // Determine response size
-                        int responseSize = 0;
-
                         // Allocate response buffer
-                        response = ch.Allocate(responseSize);
+                        response = ch.Allocate(0);
 
                         // Method UnregisterFinishingObserver has no return value, return ack
                         break;
@@ -164,11 +158,8 @@ namespace Ixvera.IFace.Pmmi
                         // Call method
                         Instance.SetPostfusingEnabled(enabled);
 
-                        // Determine response size
-                        int responseSize = 0;
-
                         // Allocate response buffer
-                        response = ch.Allocate(responseSize);
+                        response = ch.Allocate(0);
 
                         // Method SetPostfusingEnabled has no return value, return ack
                         break;

@@ -14,9 +14,7 @@ namespace Ixvera.IFace.Pmmi {
     /// </summary>
     public static int SizeOf(Ixvera.IFace.Pmmi.IPerformanceNotifications value)
     {
-        int size = 4;
-
-        return size;
+        return 4;
     }
 
     public static void Encode(BinaryWriter toSend, Ixvera.IFace.Pmmi.IPerformanceNotifications performanceNotifications, ConnectionHandler ch, IInterfaceBrokers brokers)
@@ -65,9 +63,7 @@ namespace Ixvera.IFace.Pmmi {
     /// </summary>
     public static int SizeOf(Ixvera.IFace.Pmmi.IScheduleInfoNotifications value)
     {
-        int size = 4;
-
-        return size;
+        return 4;
     }
 
     public static void Encode(BinaryWriter toSend, Ixvera.IFace.Pmmi.IScheduleInfoNotifications scheduleInfoNotifications, ConnectionHandler ch, IInterfaceBrokers brokers)
@@ -112,9 +108,7 @@ namespace Ixvera.IFace.Pmmi {
 {
     public static int SizeOf(Ixvera.IFace.Pmmi.IScheduleInfo value)
     {
-        int size = 4;
-
-        return size;
+        return 4;
     }
 
     public static void Encode(BinaryWriter toSend, Ixvera.IFace.Pmmi.IScheduleInfo scheduleInfo, ConnectionHandler ch, IInterfaceBrokers brokers)

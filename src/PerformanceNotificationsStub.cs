@@ -33,7 +33,7 @@ namespace Ixvera.IFace.Pmmi {
       ByteStream sendStream = null;
       // Consumes the module id byte so the reader lands on the function id; its value is not
       // checked.
-      byte reserved_infcGen = ByteMarshaller.Decode(data.Reader, ch);
+      ByteMarshaller.Decode(data.Reader, ch);
       int functionId = IntMarshaller.Decode(data.Reader, ch);
       FunctionID functionIdEnummed = (FunctionID)functionId;
       switch (functionIdEnummed)
@@ -53,8 +53,7 @@ namespace Ixvera.IFace.Pmmi {
           // point.
           ch.Free(data);
           Instance.PerformancePenaltyChanged(performancePenalty);
-          int bytesNeeded = 0;
-          sendStream = ch.Allocate(bytesNeeded);
+          sendStream = ch.Allocate(0);
           break;
         }
         default:

@@ -32,7 +32,7 @@ namespace Ixvera.IFace.Pmmi {
     {
       ByteStream sendStream = null;
       // Skips the module id byte so the function id comes next.
-      byte reserved_infcGen = ByteMarshaller.Decode(data.Reader, ch);
+      ByteMarshaller.Decode(data.Reader, ch);
       int functionId = IntMarshaller.Decode(data.Reader, ch);
       FunctionID functionIdEnummed = (FunctionID)functionId;
       switch (functionIdEnummed)
@@ -52,16 +52,14 @@ namespace Ixvera.IFace.Pmmi {
           // The request buffer is released before Instance runs, so the call cannot touch it.
           ch.Free(data);
           Instance.RegisterPerformanceObserver(client);
-          int bytesNeeded = 0;
-          sendStream = ch.Allocate(bytesNeeded);
+          sendStream = ch.Allocate(0);
           break;
         }
         case FunctionID.PERFORMANCE_UNREGISTER_PERFORMANCE_OBSERVER: {
           IPerformanceNotifications client = PerformanceNotificationsMarshaller.Decode(data.Reader, ch, mBrokers);
           ch.Free(data);
           Instance.UnregisterPerformanceObserver(client);
-          int bytesNeeded = 0;
-          sendStream = ch.Allocate(bytesNeeded);
+          sendStream = ch.Allocate(0);
           break;
         }
         default:

@@ -83,8 +83,7 @@ namespace Ixvera.IFace.Pmmi
 						// cannot hold on to the request buffer.
 						ch.Free(data);
  	   					Instance.UserHoldStateChanged(state);
-						int size = 0;
-						toSend = ch.Allocate(size);
+						toSend = ch.Allocate(0);
 				}
 				break;
 				case FunctionID.PRINTERSTATENOTIFICATIONS_RECONDITION_ACTION_LIST_CHANGED :
@@ -92,8 +91,7 @@ namespace Ixvera.IFace.Pmmi
 						var reconditionActions = ReconditionActionListMarshaller.Decode(data.Reader, ch, mBrokers);
 						ch.Free(data);
  	   					Instance.ReconditionActionListChanged(reconditionActions);
-						int size = 0;
-						toSend = ch.Allocate(size);
+						toSend = ch.Allocate(0);
 				}
 				break;
 				case FunctionID.PRINTERSTATENOTIFICATIONS_RUNTIME_CONTRADICTION_LIST_CHANGED :
@@ -101,8 +99,7 @@ namespace Ixvera.IFace.Pmmi
 						var runtimeContradictions = RuntimeContradictionListMarshaller.Decode(data.Reader, ch, mBrokers);
 						ch.Free(data);
  	   					Instance.RuntimeContradictionListChanged(runtimeContradictions);
-						int size = 0;
-						toSend = ch.Allocate(size);
+						toSend = ch.Allocate(0);
 				}
 				break;
 				case FunctionID.PRINTERSTATENOTIFICATIONS_GENERAL_SETTINGS_CHANGED :
@@ -110,8 +107,7 @@ namespace Ixvera.IFace.Pmmi
 						var generalInfo = GeneralInfoMarshaller.Decode(data.Reader, ch, mBrokers);
 						ch.Free(data);
  	   					Instance.GeneralSettingsChanged(generalInfo);
-						int size = 0;
-						toSend = ch.Allocate(size);
+						toSend = ch.Allocate(0);
 				}
 				break;
 				case FunctionID.PRINTERSTATENOTIFICATIONS_SAMPLE_SHEET_PENDING_CHANGED :
@@ -119,8 +115,7 @@ namespace Ixvera.IFace.Pmmi
 						var pending = BoolMarshaller.Decode(data.Reader, ch);
 						ch.Free(data);
  	   					Instance.SampleSheetPendingChanged(pending);
-						int size = 0;
-						toSend = ch.Allocate(size);
+						toSend = ch.Allocate(0);
 				}
 				break;
 				case FunctionID.PRINTERSTATENOTIFICATIONS_CLEAN_SHEETS_HOURLY_USAGE_CHANGED :
@@ -128,8 +123,7 @@ namespace Ixvera.IFace.Pmmi
 						var cleanSheetsHourlyUsage = CleanSheetsHourlyUsageMarshaller.Decode(data.Reader, ch, mBrokers);
 						ch.Free(data);
  	   					Instance.CleanSheetsHourlyUsageChanged(cleanSheetsHourlyUsage);
-						int size = 0;
-						toSend = ch.Allocate(size);
+						toSend = ch.Allocate(0);
 				}
 				break;
 				default:

@@ -166,9 +166,7 @@ internal class PrinterStateProxy : IPrinterState, Ixvera.Proglibs.Ipc2.IProxy
 	public void ReleaseUserHoldState()
 	{
 		// No arguments, so the request is the 9-byte header alone.
-		Int32 size = sizeof(byte) + sizeof(Int32) + sizeof(Int32);
-		
-		Ixvera.Proglibs.Ipc2.ByteStream _reqData = this.mConnectionHandler.Allocate(size);
+		Ixvera.Proglibs.Ipc2.ByteStream _reqData = this.mConnectionHandler.Allocate(sizeof(byte) + sizeof(Int32) + sizeof(Int32));
 		Ixvera.Proglibs.Ipc2.IntMarshaller.Encode(_reqData.Writer, this.StubId, this.mConnectionHandler);
 		Ixvera.Proglibs.Ipc2.ByteMarshaller.Encode(_reqData.Writer, this.mModuleId, this.mConnectionHandler);
 		Ixvera.Proglibs.Ipc2.IntMarshaller.Encode(_reqData.Writer, (Int32)FunctionID.PRINTERSTATE_RELEASE_USER_HOLD_STATE, this.mConnectionHandler);
@@ -236,9 +234,7 @@ internal class PrinterStateProxy : IPrinterState, Ixvera.Proglibs.Ipc2.IProxy
 	public void GenerateSampleSheet()
 	{
 		// Header only; no arguments follow.
-		Int32 size = sizeof(byte) + sizeof(Int32) + sizeof(Int32);
-		
-		Ixvera.Proglibs.Ipc2.ByteStream _reqData = this.mConnectionHandler.Allocate(size);
+		Ixvera.Proglibs.Ipc2.ByteStream _reqData = this.mConnectionHandler.Allocate(sizeof(byte) + sizeof(Int32) + sizeof(Int32));
 		Ixvera.Proglibs.Ipc2.IntMarshaller.Encode(_reqData.Writer, this.StubId, this.mConnectionHandler);
 		Ixvera.Proglibs.Ipc2.ByteMarshaller.Encode(_reqData.Writer, this.mModuleId, this.mConnectionHandler);
 		Ixvera.Proglibs.Ipc2.IntMarshaller.Encode(_reqData.Writer, (Int32)FunctionID.PRINTERSTATE_GENERATE_SAMPLE_SHEET, this.mConnectionHandler);

@@ -91,8 +91,7 @@ namespace Ixvera.IFace.Pmmi
 						// even if the call throws.
 						ch.Free(data);
  	   					Instance.RegisterPrinterStateObserver(client);
-						int size = 0;
-						toSend = ch.Allocate(size);
+						toSend = ch.Allocate(0);
 				}
 				break;
 				case FunctionID.PRINTERSTATE_UNREGISTER_PRINTER_STATE_OBSERVER :
@@ -100,8 +99,7 @@ namespace Ixvera.IFace.Pmmi
 						var client = PrinterStateNotificationsMarshaller.Decode(data.Reader, ch, mBrokers);
 						ch.Free(data);
  	   					Instance.UnregisterPrinterStateObserver(client);
-						int size = 0;
-						toSend = ch.Allocate(size);
+						toSend = ch.Allocate(0);
 				}
 				break;
 				case FunctionID.PRINTERSTATE_SUSPEND_USER_HOLD_STATE :
@@ -109,16 +107,14 @@ namespace Ixvera.IFace.Pmmi
 						var suspendBoundary = SuspendBoundaryMarshaller.Decode(data.Reader, ch);
 						ch.Free(data);
  	   					Instance.SuspendUserHoldState(suspendBoundary);
-						int size = 0;
-						toSend = ch.Allocate(size);
+						toSend = ch.Allocate(0);
 				}
 				break;
 				case FunctionID.PRINTERSTATE_RELEASE_USER_HOLD_STATE :
 				{
 						ch.Free(data);
  	   					Instance.ReleaseUserHoldState();
-						int size = 0;
-						toSend = ch.Allocate(size);
+						toSend = ch.Allocate(0);
 				}
 				break;
 				case FunctionID.PRINTERSTATE_RESET_RECONDITIONING_ACTION :
@@ -126,8 +122,7 @@ namespace Ixvera.IFace.Pmmi
 						var type = ReconditionActionTypeMarshaller.Decode(data.Reader, ch);
 						ch.Free(data);
  	   					Instance.ResetReconditioningAction(type);
-						int size = 0;
-						toSend = ch.Allocate(size);
+						toSend = ch.Allocate(0);
 				}
 				break;
 				case FunctionID.PRINTERSTATE_SET_GENERAL_SETTINGS :
@@ -135,16 +130,14 @@ namespace Ixvera.IFace.Pmmi
 						var settings = GeneralInfoMarshaller.Decode(data.Reader, ch, mBrokers);
 						ch.Free(data);
  	   					Instance.SetGeneralSettings(settings);
-						int size = 0;
-						toSend = ch.Allocate(size);
+						toSend = ch.Allocate(0);
 				}
 				break;
 				case FunctionID.PRINTERSTATE_GENERATE_SAMPLE_SHEET :
 				{
 						ch.Free(data);
  	   					Instance.GenerateSampleSheet();
-						int size = 0;
-						toSend = ch.Allocate(size);
+						toSend = ch.Allocate(0);
 				}
 				break;
 				default:

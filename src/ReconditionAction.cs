@@ -28,8 +28,7 @@ namespace Ixvera.IFace.Pmmi
                 SheetsToRemoveFromLocations = new List<SheetsToRemoveFromLocation>(orig.SheetsToRemoveFromLocations.Count);
                 foreach (SheetsToRemoveFromLocation item in orig.SheetsToRemoveFromLocations)
                 {
-                    SheetsToRemoveFromLocation SheetsToRemoveFromLocations_orig = new SheetsToRemoveFromLocation(item);
-                    SheetsToRemoveFromLocations.Add(SheetsToRemoveFromLocations_orig);
+                    SheetsToRemoveFromLocations.Add(new SheetsToRemoveFromLocation(item));
                 }
             }
         }

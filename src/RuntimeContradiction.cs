@@ -43,8 +43,7 @@ namespace Ixvera.IFace.Pmmi
             TrayId = orig.TrayId;
             OutputLocation = orig.OutputLocation;
             Finisher = orig.Finisher;
-            MediaInfo Media_orig = orig.Media;
-            Media = (Media_orig == null) ? null : new MediaInfo(Media_orig);
+            Media = (orig.Media == null) ? null : new MediaInfo(orig.Media);
             Direction = orig.Direction;
             Consumable = orig.Consumable;
             Area = orig.Area;

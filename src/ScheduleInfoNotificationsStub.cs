@@ -56,10 +56,9 @@ namespace Ixvera.IFace.Pmmi
                     // handler runs; nothing may read from data after this point.
                     ch.Free(data);
                     Instance.OutputLinkingChanged(newLinking, jobUsername);
-                    int size = 0;
                     // Notifications carry no return value, so the reply is an empty buffer of size
                     // zero.
-                    retval = ch.Allocate(size);
+                    retval = ch.Allocate(0);
                     break;
                 }
                 case FunctionID.SCHEDULEINFONOTIFICATIONS_HIGH_VOLUME_MODE_CHANGED:
@@ -68,8 +67,7 @@ namespace Ixvera.IFace.Pmmi
                     string jobUsername = StringMarshaller.Decode(data.Reader, ch);
                     ch.Free(data);
                     Instance.HighVolumeModeChanged(newMode, jobUsername);
-                    int size = 0;
-                    retval = ch.Allocate(size);
+                    retval = ch.Allocate(0);
                     break;
                 }
                 default:

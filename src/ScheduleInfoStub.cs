@@ -31,7 +31,7 @@ namespace Ixvera.IFace.Pmmi {
     {
       ByteStream sendStream = null;
       // The module id byte is read only to move past it.
-      byte reserved_infcGen = ByteMarshaller.Decode(data.Reader, ch);
+      ByteMarshaller.Decode(data.Reader, ch);
       int functionId = IntMarshaller.Decode(data.Reader, ch);
       FunctionID functionIdEnummed = (FunctionID)functionId;
       switch (functionIdEnummed)
@@ -50,16 +50,14 @@ namespace Ixvera.IFace.Pmmi {
           // Freed before the dispatch; data must not be read after this.
           ch.Free(data);
           Instance.RegisterScheduleInfoObserver(client);
-          int bytesNeeded = 0;
-          sendStream = ch.Allocate(bytesNeeded);
+          sendStream = ch.Allocate(0);
           break;
         }
         case FunctionID.SCHEDULEINFO_UNREGISTER_SCHEDULE_INFO_OBSERVER: {
           IScheduleInfoNotifications client = ScheduleInfoNotificationsMarshaller.Decode(data.Reader, ch, mBrokers);
           ch.Free(data);
           Instance.UnregisterScheduleInfoObserver(client);
-          int bytesNeeded = 0;
-          sendStream = ch.Allocate(bytesNeeded);
+          sendStream = ch.Allocate(0);
           break;
         }
         default:

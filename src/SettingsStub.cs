@@ -73,8 +73,7 @@ internal class 	SettingsStub : Ixvera.Proglibs.Ipc2.IStub
 				// No result: the reply is an empty buffer sent to unblock the caller.
 				this.Instance.SetSetting(items);
 				
-				Int32 size = 0;
-				result = ch.Allocate(size);
+				result = ch.Allocate(0);
 				break;
 			}
 			case FunctionID.SETTINGS_GET_POSSIBLE_VALUES:

@@ -34,8 +34,7 @@ namespace Ixvera.IFace.Pmmi
                 RuntimeContradictions = new List<RuntimeContradiction>(orig.RuntimeContradictions.Count);
                 foreach (RuntimeContradiction item in orig.RuntimeContradictions)
                 {
-                    RuntimeContradiction RuntimeContradictions_orig = new RuntimeContradiction(item);
-                    RuntimeContradictions.Add(RuntimeContradictions_orig);
+                    RuntimeContradictions.Add(new RuntimeContradiction(item));
                 }
             }
             ErrorPresent = orig.ErrorPresent;

@@ -80,8 +80,7 @@ namespace Ixvera.IFace.Pmmi
 		public void Resume()
 		{
 			// Resume takes no arguments, so the message is only the 9-byte header.
-			int total = 9; 
-			var toSend = mConnectionHandler.Allocate(total);
+			var toSend = mConnectionHandler.Allocate(9);
 
 
  			IntMarshaller.Encode(toSend.Writer, StubId, mConnectionHandler);

@@ -78,8 +78,7 @@ namespace Ixvera.IFace.Pmmi
 						// With no arguments, the request can be freed before any decoding.
 						ch.Free(data);
  	   					Instance.Resume();
-						int size = 0;
-						toSend = ch.Allocate(size);
+						toSend = ch.Allocate(0);
 				}
 				break;
 				case FunctionID.TRANSACTIONPRINTINGCONTROL_REGISTER_TRANSACTION_PRINTING_OBSERVER :
@@ -87,8 +86,7 @@ namespace Ixvera.IFace.Pmmi
 						var client = TransactionPrintingNotificationsMarshaller.Decode(data.Reader, ch, mBrokers);
 						ch.Free(data);
  	   					Instance.RegisterTransactionPrintingObserver(client);
-						int size = 0;
-						toSend = ch.Allocate(size);
+						toSend = ch.Allocate(0);
 				}
 				break;
 				case FunctionID.TRANSACTIONPRINTINGCONTROL_UNREGISTER_TRANSACTION_PRINTING_OBSERVER :
@@ -98,8 +96,7 @@ namespace Ixvera.IFace.Pmmi
 						var client = TransactionPrintingNotificationsMarshaller.Decode(data.Reader, ch, mBrokers);
 						ch.Free(data);
  	   					Instance.UnregisterTransactionPrintingObserver(client);
-						int size = 0;
-						toSend = ch.Allocate(size);
+						toSend = ch.Allocate(0);
 				}
 				break;
 				default:

@@ -148,8 +148,7 @@ namespace Ixvera.IFace.Pmmi
         public void RequestToResume()
         {
             // Method call id 33 is TransactionPrintingNotifications::RequestToResume
-            int remoteCallRequestToResumeSize = 9;
-            ByteStream remoteCallRequestToResume = mConnectionHandler.Allocate(remoteCallRequestToResumeSize);
+            ByteStream remoteCallRequestToResume = mConnectionHandler.Allocate(9);
             IntMarshaller.Encode(remoteCallRequestToResume.Writer, this.StubId, mConnectionHandler);
             ByteMarshaller.Encode(remoteCallRequestToResume.Writer, mModuleId, mConnectionHandler);
             IntMarshaller.Encode(remoteCallRequestToResume.Writer, (int)FunctionID.TRANSACTIONPRINTINGNOTIFICATIONS_REQUEST_TO_RESUME, mConnectionHandler);

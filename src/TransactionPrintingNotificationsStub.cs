@@ -121,11 +121,8 @@ namespace Ixvera.IFace.Pmmi
                         // Call method
                         Instance.Stopped(reason);
 
-                        // Determine response size
-                        int responseSize = 0;
-
                         // Allocate response buffer
-                        response = ch.Allocate(responseSize);
+                        response = ch.Allocate(0);
 
                         // Method Stopped has no return value, return ack
                         break;
@@ -140,11 +137,8 @@ namespace Ixvera.IFace.Pmmi
                         // Call method
                         Instance.RequestToResume();
 
-                        // Determine response size
-                        int responseSize = 0;
-
                         // Allocate response buffer
-                        response = ch.Allocate(responseSize);
+                        response = ch.Allocate(0);
 
                         // Method RequestToResume has no return value, return ack
                         break;
