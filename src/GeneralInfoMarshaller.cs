@@ -20,27 +20,27 @@ namespace Ixvera.IFace.Pmmi
     public static void Encode(BinaryWriter toSend, GeneralInfo item, ConnectionHandler ch, IInterfaceBrokers brokers)
     {
       {
-        var __temp_nullable__var = item.OutputTrayLinking;
+        var outputTrayLinking = item.OutputTrayLinking;
         // The "HasValue" property tells us whether the instance actually has a value
         // http://msdn.microsoft.com/en-us/library/system.nullable.hasvalue.aspx
-        toSend.Write(__temp_nullable__var.HasValue);
-        if (__temp_nullable__var.HasValue)
+        toSend.Write(outputTrayLinking.HasValue);
+        if (outputTrayLinking.HasValue)
         {
           // Read out actual value 
           // http://msdn.microsoft.com/en-us/library/system.nullable.value.aspx
-          OutputTrayLinkingMarshaller.Encode(toSend, __temp_nullable__var.Value, ch);
+          OutputTrayLinkingMarshaller.Encode(toSend, outputTrayLinking.Value, ch);
         }
       }
       {
-        var __temp_nullable__var = item.SecurePrintingEnabled;
+        var securePrintingEnabled = item.SecurePrintingEnabled;
         // The "HasValue" property tells us whether the instance actually has a value
         // http://msdn.microsoft.com/en-us/library/system.nullable.hasvalue.aspx
-        toSend.Write(__temp_nullable__var.HasValue);
-        if (__temp_nullable__var.HasValue)
+        toSend.Write(securePrintingEnabled.HasValue);
+        if (securePrintingEnabled.HasValue)
         {
           // Read out actual value 
           // http://msdn.microsoft.com/en-us/library/system.nullable.value.aspx
-          BoolMarshaller.Encode(toSend, __temp_nullable__var.Value, ch);
+          BoolMarshaller.Encode(toSend, securePrintingEnabled.Value, ch);
         }
       }
     }    

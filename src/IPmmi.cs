@@ -192,25 +192,25 @@ namespace Ixvera.IFace.Pmmi
         public static IPmmi ConnectUsingBrokers(string host, IInterfaceBrokers brokers)
         {
             var modules = new List<string> { "pmmi" };
-            var cl = sInstance.ConnectImpl("PMMI", host, modules);
+            var ch = sInstance.ConnectImpl("PMMI", host, modules);
             // The handshake frame is 9 bytes: a 4-byte stub id, a 1-byte module id and a 4-byte
             // method number, all zero here, which addresses the connection itself rather than any
             // remote object.
-            var connectionEstablishment = cl.Allocate(4 + 1 + 4);
-            IntMarshaller.Encode(connectionEstablishment.Writer, 0, cl);
-            ByteMarshaller.Encode(connectionEstablishment.Writer, 0, cl);
-            IntMarshaller.Encode(connectionEstablishment.Writer, (int)FunctionID.PMMI__CONNECT, cl);
-            ByteStream retval = cl.Send(connectionEstablishment, true);
+            var connectionEstablishment = ch.Allocate(4 + 1 + 4);
+            IntMarshaller.Encode(connectionEstablishment.Writer, 0, ch);
+            ByteMarshaller.Encode(connectionEstablishment.Writer, 0, ch);
+            IntMarshaller.Encode(connectionEstablishment.Writer, (int)FunctionID.PMMI__CONNECT, ch);
+            ByteStream retval = ch.Send(connectionEstablishment, true);
             // The reply carries the root object's stub id first and then the server's version
             // string, and it is read in that order.
-            var interfaceStub = PmmiMarshaller.Decode(retval.Reader, cl, brokers);
-            string version = StringMarshaller.Decode(retval.Reader, cl);
+            var pmmiProxy = PmmiMarshaller.Decode(retval.Reader, ch, brokers);
+            string version = StringMarshaller.Decode(retval.Reader, ch);
             // The reply buffer is freed only after both values have been decoded from it.
-            cl.Free(retval);
+            ch.Free(retval);
             // The handshake fails unless the server reports exactly CLIENT_VERSION, so both sides
             // must be rebuilt together whenever this interface changes.
             Dus.Assert(version == CLIENT_VERSION, "Server version differs from client version (" + version + " != " + CLIENT_VERSION + ")");
-            return interfaceStub;
+            return pmmiProxy;
         }
         public static void Disconnect(IPmmi connectorProxy)
         {

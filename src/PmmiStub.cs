@@ -34,10 +34,10 @@ internal class 	PmmiStub : Ixvera.Proglibs.Ipc2.IStub
 		// The first byte is the module id the proxy wrote after the stub id; it is read only to
 		// advance past it, and the stub id itself is not in this stream.
 		Ixvera.Proglibs.Ipc2.ByteMarshaller.Decode(data.Reader, ch);
-		Int32 byteId = Ixvera.Proglibs.Ipc2.IntMarshaller.Decode(data.Reader, ch);
+		Int32 functionId = Ixvera.Proglibs.Ipc2.IntMarshaller.Decode(data.Reader, ch);
 		// The value is cast without a range check, so an unknown id falls through to the default
 		// case instead of throwing here.
-		FunctionID methodId = (FunctionID) byteId;
+		FunctionID methodId = (FunctionID) functionId;
 		
 		switch (methodId)
 		{
@@ -74,7 +74,7 @@ internal class 	PmmiStub : Ixvera.Proglibs.Ipc2.IStub
 			}
 			case FunctionID.PMMI_GET_SETTINGS_SERVER:
 			{
-				System.String deviceId = Ixvera.Proglibs.Ipc2.StringMarshaller.Decode(data.Reader, ch);
+				System.String name = Ixvera.Proglibs.Ipc2.StringMarshaller.Decode(data.Reader, ch);
 				
 				// The request buffer is freed before the instance call, so nothing may read data
 				// after this point.
@@ -82,7 +82,7 @@ internal class 	PmmiStub : Ixvera.Proglibs.Ipc2.IStub
 				
 				// The result is an object, not a value, so only a stub id is written back; the
 				// marshaller creates or reuses the stub.
-				ISettings _ret = this.Instance.GetSettingsServer(deviceId);
+				ISettings _ret = this.Instance.GetSettingsServer(name);
 				
 				Int32 size = 0;
 				size += SettingsMarshaller.SizeOf(_ret);
@@ -92,11 +92,11 @@ internal class 	PmmiStub : Ixvera.Proglibs.Ipc2.IStub
 			}
 			case FunctionID.PMMI_GET_PRINTER_STATE:
 			{
-				System.String deviceId = Ixvera.Proglibs.Ipc2.StringMarshaller.Decode(data.Reader, ch);
+				System.String name = Ixvera.Proglibs.Ipc2.StringMarshaller.Decode(data.Reader, ch);
 				
 				ch.Free(data);
 				
-				IPrinterState _ret = this.Instance.GetPrinterState(deviceId);
+				IPrinterState _ret = this.Instance.GetPrinterState(name);
 				
 				Int32 size = 0;
 				size += PrinterStateMarshaller.SizeOf(_ret);
@@ -106,11 +106,11 @@ internal class 	PmmiStub : Ixvera.Proglibs.Ipc2.IStub
 			}
 			case FunctionID.PMMI_GET_TRANSACTION_PRINTING_CONTROL:
 			{
-				System.String deviceId = Ixvera.Proglibs.Ipc2.StringMarshaller.Decode(data.Reader, ch);
+				System.String name = Ixvera.Proglibs.Ipc2.StringMarshaller.Decode(data.Reader, ch);
 				
 				ch.Free(data);
 				
-				ITransactionPrintingControl _ret = this.Instance.GetTransactionPrintingControl(deviceId);
+				ITransactionPrintingControl _ret = this.Instance.GetTransactionPrintingControl(name);
 				
 				Int32 size = 0;
 				size += TransactionPrintingControlMarshaller.SizeOf(_ret);
@@ -120,11 +120,11 @@ internal class 	PmmiStub : Ixvera.Proglibs.Ipc2.IStub
 			}
 			case FunctionID.PMMI_GET_FINISHING:
 			{
-				System.String deviceId = Ixvera.Proglibs.Ipc2.StringMarshaller.Decode(data.Reader, ch);
+				System.String name = Ixvera.Proglibs.Ipc2.StringMarshaller.Decode(data.Reader, ch);
 				
 				ch.Free(data);
 				
-				IFinishing _ret = this.Instance.GetFinishing(deviceId);
+				IFinishing _ret = this.Instance.GetFinishing(name);
 				
 				Int32 size = 0;
 				size += FinishingMarshaller.SizeOf(_ret);
@@ -134,11 +134,11 @@ internal class 	PmmiStub : Ixvera.Proglibs.Ipc2.IStub
 			}
 			case FunctionID.PMMI_GET_PERFORMANCE:
 			{
-				System.String deviceId = Ixvera.Proglibs.Ipc2.StringMarshaller.Decode(data.Reader, ch);
+				System.String name = Ixvera.Proglibs.Ipc2.StringMarshaller.Decode(data.Reader, ch);
 				
 				ch.Free(data);
 				
-				IPerformance _ret = this.Instance.GetPerformance(deviceId);
+				IPerformance _ret = this.Instance.GetPerformance(name);
 				
 				Int32 size = 0;
 				size += PerformanceMarshaller.SizeOf(_ret);
@@ -148,11 +148,11 @@ internal class 	PmmiStub : Ixvera.Proglibs.Ipc2.IStub
 			}
 			case FunctionID.PMMI_GET_SCHEDULE_INFO:
 			{
-				System.String deviceId = Ixvera.Proglibs.Ipc2.StringMarshaller.Decode(data.Reader, ch);
+				System.String name = Ixvera.Proglibs.Ipc2.StringMarshaller.Decode(data.Reader, ch);
 				
 				ch.Free(data);
 				
-				IScheduleInfo _ret = this.Instance.GetScheduleInfo(deviceId);
+				IScheduleInfo _ret = this.Instance.GetScheduleInfo(name);
 				
 				Int32 size = 0;
 				size += ScheduleInfoMarshaller.SizeOf(_ret);
@@ -164,7 +164,7 @@ internal class 	PmmiStub : Ixvera.Proglibs.Ipc2.IStub
 			{
 				// An unknown method id is fatal rather than ignored, since the rest of the request
 				// cannot be parsed safely.
-				Ixvera.Proglibs.Dus.Dus.Fatal("Unsupported method: " + byteId);
+				Ixvera.Proglibs.Dus.Dus.Fatal("Unsupported method: " + functionId);
 				break;
 			}
 		}

@@ -29,25 +29,25 @@ namespace Ixvera.IFace.Pmmi
         {
           SubKeys = new List<string>(orig.SubKeys.Count);
           
-          foreach(var i0 in orig.SubKeys)
+          foreach(var subKey in orig.SubKeys)
           {
-            SubKeys.Add(i0);
+            SubKeys.Add(subKey);
           }
         }
         
-        // A null inner list in orig would throw at i1.Count.
+        // A null inner list in orig would throw at valueList.Count.
         if (orig.Values != null)
         {
           Values = new List<List<string>>(orig.Values.Count);
           
-          foreach(var i1 in orig.Values)
+          foreach(var valueList in orig.Values)
           {
-            var container1 = new List<string>(i1.Count);
-            foreach(var i2 in i1)
+            var valueListCopy = new List<string>(valueList.Count);
+            foreach(var value in valueList)
             {
-              container1.Add(i2);
+              valueListCopy.Add(value);
             }
-            Values.Add(container1);
+            Values.Add(valueListCopy);
           }
         }
         
@@ -91,27 +91,27 @@ namespace Ixvera.IFace.Pmmi
       if(Object.ReferenceEquals(lhs, null) || Object.ReferenceEquals(rhs, null))
         return false;
 
-            var tmp = true;
-            tmp &= (lhs.SubKeys == null && rhs.SubKeys == null) || (lhs.SubKeys != null && rhs.SubKeys != null);
-            if(tmp && lhs.SubKeys != null) {
-              tmp &= (lhs.SubKeys.Count == rhs.SubKeys.Count);
+            var equals = true;
+            equals &= (lhs.SubKeys == null && rhs.SubKeys == null) || (lhs.SubKeys != null && rhs.SubKeys != null);
+            if(equals && lhs.SubKeys != null) {
+              equals &= (lhs.SubKeys.Count == rhs.SubKeys.Count);
               // The loop body is empty; the comparison sits in the increment clause and stops at
-              // the first mismatch through tmp.
-              for (int i=0; tmp && i<lhs.SubKeys.Count; tmp &= (lhs.SubKeys[i] == rhs.SubKeys[i]), ++i);
+              // the first mismatch through equals.
+              for (int i=0; equals && i<lhs.SubKeys.Count; equals &= (lhs.SubKeys[i] == rhs.SubKeys[i]), ++i);
             }
-            tmp &= (lhs.Values == null && rhs.Values == null) || (lhs.Values != null && rhs.Values != null);
-            if(tmp && lhs.Values != null) {
-              tmp &= (lhs.Values.Count == rhs.Values.Count);
-              for (int i=0; tmp && i<lhs.Values.Count; ++i) {
+            equals &= (lhs.Values == null && rhs.Values == null) || (lhs.Values != null && rhs.Values != null);
+            if(equals && lhs.Values != null) {
+              equals &= (lhs.Values.Count == rhs.Values.Count);
+              for (int i=0; equals && i<lhs.Values.Count; ++i) {
                 // Inner lists may be null here; null matches only null at the same index.
-                tmp &= (lhs.Values[i] == null && rhs.Values[i] == null) || (lhs.Values[i] != null && rhs.Values[i] != null);
-                if(tmp && lhs.Values[i] != null) {
-                  tmp &= (lhs.Values[i].Count == rhs.Values[i].Count);
-                  for (int j=0; tmp && j<lhs.Values[i].Count; tmp &= (lhs.Values[i][j] == rhs.Values[i][j]), ++j);
+                equals &= (lhs.Values[i] == null && rhs.Values[i] == null) || (lhs.Values[i] != null && rhs.Values[i] != null);
+                if(equals && lhs.Values[i] != null) {
+                  equals &= (lhs.Values[i].Count == rhs.Values[i].Count);
+                  for (int j=0; equals && j<lhs.Values[i].Count; equals &= (lhs.Values[i][j] == rhs.Values[i][j]), ++j);
                 }
               }
             }
-            return tmp;
+            return equals;
     }
     
     public static bool operator !=(PossibleValues lhs, PossibleValues rhs) {

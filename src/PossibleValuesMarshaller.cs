@@ -20,15 +20,15 @@ namespace Ixvera.IFace.Pmmi
     {
       {
         // ...generate container marshaller call
-        var element2 = item.SubKeys;
-        Dus.Assert(element2 != null, "Marshalling error: Non-optional element 'item.SubKeys' in struct 'PossibleValues' is null!", "DUS", "C:\\agent01\\_work\\5\\b\\Release_Win32\\interfaces\\InterMediates\\pmmi.ifcodegen\\generated\\cs2\\pmmi\\csharp2\\src\\PossibleValuesMarshaller.cs", 33, "Encode");    
-        SettingKeysMarshaller.Encode(toSend, element2, ch, brokers);
+        var subKeys = item.SubKeys;
+        Dus.Assert(subKeys != null, "Marshalling error: Non-optional element 'item.SubKeys' in struct 'PossibleValues' is null!", "DUS", "C:\\agent01\\_work\\5\\b\\Release_Win32\\interfaces\\InterMediates\\pmmi.ifcodegen\\generated\\cs2\\pmmi\\csharp2\\src\\PossibleValuesMarshaller.cs", 33, "Encode");    
+        SettingKeysMarshaller.Encode(toSend, subKeys, ch, brokers);
       }
       {
         // ...generate container marshaller call
-        var element2 = item.Values;
-        Dus.Assert(element2 != null, "Marshalling error: Non-optional element 'item.Values' in struct 'PossibleValues' is null!", "DUS", "C:\\agent01\\_work\\5\\b\\Release_Win32\\interfaces\\InterMediates\\pmmi.ifcodegen\\generated\\cs2\\pmmi\\csharp2\\src\\PossibleValuesMarshaller.cs", 36, "Encode");    
-        SettingValuesListMarshaller.Encode(toSend, element2, ch, brokers);
+        var values = item.Values;
+        Dus.Assert(values != null, "Marshalling error: Non-optional element 'item.Values' in struct 'PossibleValues' is null!", "DUS", "C:\\agent01\\_work\\5\\b\\Release_Win32\\interfaces\\InterMediates\\pmmi.ifcodegen\\generated\\cs2\\pmmi\\csharp2\\src\\PossibleValuesMarshaller.cs", 36, "Encode");    
+        SettingValuesListMarshaller.Encode(toSend, values, ch, brokers);
       }
     }    
 

@@ -51,11 +51,11 @@ namespace Ixvera.IFace.Pmmi
                 case FunctionID.SCHEDULEINFONOTIFICATIONS_OUTPUT_LINKING_CHANGED:
                 {
                     OutputTrayLinking newLinking = OutputTrayLinkingMarshaller.Decode(data.Reader, ch);
-                    string jobUsername = StringMarshaller.Decode(data.Reader, ch);
+                    string outputLocation = StringMarshaller.Decode(data.Reader, ch);
                     // The request buffer is freed once all arguments are decoded and before the
                     // handler runs; nothing may read from data after this point.
                     ch.Free(data);
-                    Instance.OutputLinkingChanged(newLinking, jobUsername);
+                    Instance.OutputLinkingChanged(newLinking, outputLocation);
                     // Notifications carry no return value, so the reply is an empty buffer of size
                     // zero.
                     retval = ch.Allocate(0);
@@ -64,9 +64,9 @@ namespace Ixvera.IFace.Pmmi
                 case FunctionID.SCHEDULEINFONOTIFICATIONS_HIGH_VOLUME_MODE_CHANGED:
                 {
                     bool newMode = BoolMarshaller.Decode(data.Reader, ch);
-                    string jobUsername = StringMarshaller.Decode(data.Reader, ch);
+                    string outputLocation = StringMarshaller.Decode(data.Reader, ch);
                     ch.Free(data);
-                    Instance.HighVolumeModeChanged(newMode, jobUsername);
+                    Instance.HighVolumeModeChanged(newMode, outputLocation);
                     retval = ch.Allocate(0);
                     break;
                 }

@@ -33,8 +33,8 @@ internal class 	SettingsStub : Ixvera.Proglibs.Ipc2.IStub
 		
 		// Skips the module id byte; the stub id was consumed before this stub was chosen.
 		Ixvera.Proglibs.Ipc2.ByteMarshaller.Decode(data.Reader, ch);
-		Int32 byteId = Ixvera.Proglibs.Ipc2.IntMarshaller.Decode(data.Reader, ch);
-		FunctionID methodId = (FunctionID) byteId;
+		Int32 functionId = Ixvera.Proglibs.Ipc2.IntMarshaller.Decode(data.Reader, ch);
+		FunctionID methodId = (FunctionID) functionId;
 		
 		switch (methodId)
 		{
@@ -92,7 +92,7 @@ internal class 	SettingsStub : Ixvera.Proglibs.Ipc2.IStub
 			}
 			default: 
 			{
-				Ixvera.Proglibs.Dus.Dus.Fatal("Unsupported method: " + byteId);
+				Ixvera.Proglibs.Dus.Dus.Fatal("Unsupported method: " + functionId);
 				break;
 			}
 		}

@@ -25,15 +25,15 @@ namespace Ixvera.IFace.Pmmi
         BoolMarshaller.Encode(toSend, item.PossiblyInInternalGatherStation, ch);
       }
       {
-        var __temp_nullable__var = item.NrSheets;
+        var nrSheets = item.NrSheets;
         // The "HasValue" property tells us whether the instance actually has a value
         // http://msdn.microsoft.com/en-us/library/system.nullable.hasvalue.aspx
-        toSend.Write(__temp_nullable__var.HasValue);
-        if (__temp_nullable__var.HasValue)
+        toSend.Write(nrSheets.HasValue);
+        if (nrSheets.HasValue)
         {
           // Read out actual value 
           // http://msdn.microsoft.com/en-us/library/system.nullable.value.aspx
-          IntMarshaller.Encode(toSend, __temp_nullable__var.Value, ch);
+          IntMarshaller.Encode(toSend, nrSheets.Value, ch);
         }
       }
     }    
